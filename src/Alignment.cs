@@ -1,0 +1,8 @@
+/// <summary>
+/// Layout direction with two values.
+/// </summary>
+public enum Alignment
+{
+    Horizontal,
+    Vertical
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Separate type from Alignment with the same members.
+/// </summary>
+public enum AlignmentPMGUI
+{
+    Horizontal,
+    Vertical
+}
