@@ -238,7 +238,7 @@ public enum GameDifficulty
 /// </summary>
 public enum GameMode
 {
-    Beginner = 124, Advanced, Extreme
+    Beginner = 124, Advanced, Extreme, NotSet
 }
 
 public enum GameplayType

@@ -21,7 +21,11 @@ namespace UnityEngine
         /// <summary>Every exception a message, coroutine or invoke threw; the engine logs them and goes on.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
+        /// <summary>The model the device reports (SystemInfo.deviceModel).</summary>
+        public static string DeviceModel = "PC";
+
         internal static bool s_CreatingAsset;
+        private static readonly List<string> s_Clicks = new List<string>();
         internal static readonly List<Collider> s_Colliders = new List<Collider>();
 
         private static readonly List<GameObject> s_Objects = new List<GameObject>();
@@ -66,6 +70,8 @@ namespace UnityEngine
             s_FixedAccumulator = 0f;
             Time.Reset();
             Input.Reset();
+            s_Clicks.Clear();
+            DeviceModel = "PC";
             SceneManager.Reset();
             PlayerPrefs.Reload();
         }
@@ -137,6 +143,32 @@ namespace UnityEngine
             RunDestroys();
             RunSceneLoads();
             Input.EndFrame();
+            s_Clicks.Clear();
+        }
+
+        // ---- input ----
+
+        /// <summary>Touches that Input reports from the next frame on, until set again.</summary>
+        public static void SetTouches(params Touch[] touches)
+        {
+            Input.s_Touches = touches;
+        }
+
+        /// <summary>A key pressed down during the next frame.</summary>
+        public static void PressKey(KeyCode key)
+        {
+            Input.s_KeysDown.Add(key);
+        }
+
+        /// <summary>A click on the GUI button with this text during the next frame.</summary>
+        public static void ClickGui(string text)
+        {
+            s_Clicks.Add(text);
+        }
+
+        internal static bool TakeClick(string text)
+        {
+            return s_Clicks.Remove(text);
         }
 
         // ---- objects ----

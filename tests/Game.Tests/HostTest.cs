@@ -8,23 +8,42 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Each test starts with a clean host and its own GAME_DATA_PATH folder.</summary>
+    /// <summary>
+    /// Each test starts with a clean host, an empty GAME_DATA_PATH folder (one folder for the whole
+    /// run, since the game caches the path) and stand-ins that hold nothing.
+    /// </summary>
     public abstract class HostTest : IDisposable
     {
-        protected readonly string dataPath;
+        protected static readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 
         protected HostTest()
         {
-            dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dataPath);
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+            if (Directory.Exists(dataPath))
+                Directory.Delete(dataPath, true);
+            Directory.CreateDirectory(dataPath);
             Host.Reset();
+            StoreBilling.Clear();
+            PluginManagerUtil.RemoteParameters.Clear();
+            AndroidJavaClass.Calls.Clear();
+            ParkingGame.Scoring.LevelScoreDataManager.Instance.ClearScoresCache();
         }
 
         public virtual void Dispose()
         {
             Host.Reset();
-            Directory.Delete(dataPath, true);
+        }
+
+        /// <summary>The loading scene as the game ships it, run until the menu scene is active.</summary>
+        protected static void BootToMenu()
+        {
+            Host.Scenes["loading"] = () =>
+            {
+                new GameObject("MenuManager", typeof(MenuManager));
+                new GameObject("LoadSceneAfterInit", typeof(LoadSceneAfterInit));
+            };
+            Host.Start("loading");
+            Assert.True(Host.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "menu" && !UnitySceneManager.IsLoading, 500));
         }
     }
 }

@@ -1,0 +1,8 @@
+namespace ParkingGame.Scoring
+{
+    public enum LevelState
+    {
+        Locked,
+        Unlocked
+    }
+}

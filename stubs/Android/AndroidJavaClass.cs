@@ -1,0 +1,31 @@
+// Stand-in for the engine's bridge to an Android Java class. Behind it stands the ad and billing
+// SDK of the game's Android build; here it answers as a device whose SDK has no ad available and
+// nothing paid ("0" to every state query), holds the calls it was sent, and never calls back.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AndroidJavaClass
+    {
+        /// <summary>Every static call sent to any class: the class, the method and the arguments.</summary>
+        public static readonly List<string> Calls = new List<string>();
+
+        private readonly string className;
+
+        public AndroidJavaClass(string className)
+        {
+            this.className = className;
+        }
+
+        public void CallStatic(string methodName, params object[] args)
+        {
+            Calls.Add(className + "." + methodName + "(" + string.Join(",", args) + ")");
+        }
+
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            CallStatic(methodName, args);
+            return typeof(T) == typeof(string) ? (T)(object)"0" : default(T);
+        }
+    }
+}
