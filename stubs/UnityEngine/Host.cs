@@ -48,9 +48,17 @@ namespace UnityEngine
             public float time;
         }
 
-        /// <summary>Forgets every object, scene, input and time; the next test or run starts clean.</summary>
+        /// <summary>
+        /// Ends the session as quitting does (every object gets OnDisable and OnDestroy), then forgets
+        /// every scene, input and time; the next test or run starts clean.
+        /// </summary>
         public static void Reset()
         {
+            s_DestroyQueue.Clear();
+            s_SceneQueue.Clear();
+            for (int pass = 0; pass < 3 && s_Objects.Exists(go => !go.m_Destroyed); pass++)
+                foreach (GameObject go in s_Objects.ToArray())
+                    if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
             foreach (GameObject go in s_Objects)
             {
                 go.m_Destroyed = true;

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +25,7 @@ namespace Game.Tests
                 Directory.Delete(dataPath, true);
             Directory.CreateDirectory(dataPath);
             Host.Reset();
+            ForgetDestroyedSingletons();
             StoreBilling.Clear();
             PluginManagerUtil.RemoteParameters.Clear();
             AndroidJavaClass.Calls.Clear();
@@ -32,6 +35,23 @@ namespace Game.Tests
         public virtual void Dispose()
         {
             Host.Reset();
+        }
+
+        /// <summary>
+        /// UnitySingleton answers null for the rest of a session once its instance is destroyed;
+        /// each test is a new session.
+        /// </summary>
+        private static void ForgetDestroyedSingletons()
+        {
+            foreach (Type type in typeof(ApplicationInitialization).Assembly.GetTypes().Concat(typeof(HostTest).Assembly.GetTypes()))
+            {
+                for (Type t = type.BaseType; t != null; t = t.BaseType)
+                {
+                    if (!t.IsGenericType || t.ContainsGenericParameters || t.GetGenericTypeDefinition() != typeof(UnityExtensions.UnitySingleton<>)) continue;
+                    t.GetField("onDestroy", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                    break;
+                }
+            }
         }
 
         /// <summary>The loading scene as the game ships it, run until the menu scene is active.</summary>
