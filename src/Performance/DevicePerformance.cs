@@ -68,14 +68,15 @@ namespace Performance
         }
 
         /// <summary>
-        /// Reads the device model and takes its class.
+        /// Reads the device model and takes its class; a class other than the one held so far
+        /// raises PerformanceClassChanged.
         /// </summary>
         public void InitPerformance()
         {
             iOSDeviceType deviceType;
             DeviceType = Enum.TryParse(SystemInfo.deviceModel, out deviceType) ? deviceType : iOSDeviceType.Unknown;
             DevicePerformanceClass deviceClass;
-            performanceClass = deviceClasses.TryGetValue(DeviceType, out deviceClass) ? deviceClass : DevicePerformanceClass.Fast;
+            PerformanceClass = deviceClasses.TryGetValue(DeviceType, out deviceClass) ? deviceClass : DevicePerformanceClass.Fast;
             IsInitialized = true;
             Debug.Log("Device " + SystemInfo.deviceModel + " (" + DeviceType + ") performance class " + performanceClass);
             OnPerformanceInitialized();

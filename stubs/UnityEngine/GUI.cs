@@ -12,6 +12,8 @@ namespace UnityEngine
     public static class GUI
     {
         public static bool Button(Rect position, string text) { return Host.TakeClick(text); }
+        public static GUISkin skin = new GUISkin();
+        public static void Label(Rect position, string text, GUIStyle style) { }
     }
 
     public static class GUILayout
