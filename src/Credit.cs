@@ -37,11 +37,11 @@ public class Credit : MonoBehaviour
             {
                 people[i] = Instantiate(person) as exSpriteFont;
                 people[i].text = data.people[i];
-                title.ForceUpdateMesh(people[i].meshFilter.sharedMesh);
-                // Drop below the title by both half-heights plus lineSpacing, e.g. extents 0.5 and
-                // 0.3 with spacing 0.2 give 1.0.
-                people[i].transform.position = title.transform.position +
-                    (title.GetComponent<Renderer>().bounds.extents.y + people[i].GetComponent<Renderer>().bounds.extents.y
+                people[i].ForceUpdateMesh(people[i].meshFilter.sharedMesh);
+                // Drop below the line above by both half-heights plus lineSpacing, e.g. extents 0.5
+                // and 0.3 with spacing 0.2 give 1.0.
+                people[i].transform.position = Lines[i].transform.position +
+                    (Lines[i].GetComponent<Renderer>().bounds.extents.y + people[i].GetComponent<Renderer>().bounds.extents.y
                     + lineSpacing) * -Vector3.up;
                 Lines.Add(people[i]);
             }

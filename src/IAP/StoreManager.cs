@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using ParkingGame.Scoring;
 
 namespace IAP
 {
@@ -68,6 +69,20 @@ namespace IAP
             {
                 OnInAppPurchuaseFail(productId);
             }
+        }
+
+        /// <summary>
+        /// The stars earned so far on the levels of a mode and difficulty with a vehicle type, from the
+        /// saved scores.
+        /// </summary>
+        public int GetCurrentStarCount(GameMode gameMode, GameDifficulty gameDifficulty, VehicleType vehicleType)
+        {
+            int starCount = 0;
+            foreach (LevelScoreData levelScore in LevelScoreDataManager.Instance.LoadModeScores(gameMode, gameDifficulty, vehicleType))
+            {
+                starCount += levelScore.StarCount;
+            }
+            return starCount;
         }
 
         private void OnInAppPurchuaseSuccess(string productId)

@@ -18,5 +18,23 @@ namespace ParkingGame
                 yield return null;
             }
         }
+
+        /// <summary>
+        /// Coroutine that ends once the given seconds of real time have passed, also while the game
+        /// is paused.
+        /// </summary>
+        public static IEnumerator WaitForSecondsRealTime(float seconds)
+        {
+            float endTime = Time.realtimeSinceStartup + seconds;
+            while (Time.realtimeSinceStartup < endTime)
+            {
+                yield return null;
+            }
+        }
+
+        public static int BoolToInt(bool value)
+        {
+            return value ? 1 : 0;
+        }
     }
 }

@@ -26,6 +26,7 @@ namespace Game.Tests
             StoreBilling.Clear();
             PluginManagerUtil.RemoteParameters.Clear();
             AndroidJavaClass.Calls.Clear();
+            ParkingGame.Scoring.LevelScoreDataManager.Instance.ScoreReloadHandler = null;
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ClearScoresCache();
         }
 
