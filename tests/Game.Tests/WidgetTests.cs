@@ -129,6 +129,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SpriteAlphaKeepsItsColourAndFontColoursReachTheirTopAndBottomValues()
+        {
+            GameObjectAnimation animation = null;
+            Host.Build(() =>
+            {
+                animation = new GameObject("medal").AddComponent<GameObjectAnimation>();
+                animation.sprites = new[] { null, new GameObject("icon").AddComponent<exSprite>() };
+                animation.sprites[1].color = new Color(1f, 0f, 0f, 1f);
+                animation.spriteFonts = new[] { new GameObject("caption").AddComponent<exSpriteFont>() };
+                animation.animationData = new[] { new AnimationData(), new AnimationData(), new AnimationData(), new AnimationData(),
+                    new AnimationData { isUsed = true, alphaTo = 0.5f },
+                    new AnimationData { isUsed = true, colorFromType = AnimationData.ColorType.CurrentColor, fontColorToTop = Color.blue, fontColorToBot = Color.green } };
+                animation.actionOnAwake = GameObjectAnimation.ActionOnAwake.Play;
+            });
+
+            Host.Frames(30);
+            Assert.Equal(new Color(1f, 0f, 0f, 0.5f), animation.sprites[0].color);
+            Assert.Equal(Color.blue, animation.spriteFonts[0].topColor);
+            Assert.Equal(Color.green, animation.spriteFonts[0].botColor);
+        }
+
+        [Fact]
         public void PanelSlidesInFromBeyondTheLeftScreenEdgeToItsPlace()
         {
             Camera cam = null;
