@@ -213,4 +213,15 @@ public class MenuManager : MonoBehaviour
         if (MenuClosed != null)
             MenuClosed(menu);
     }
+
+    /// <summary>
+    /// The device's back key (Escape) closes the window opened last.
+    /// </summary>
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            GoBack();
+        }
+    }
 }

@@ -35,7 +35,7 @@ public class OpenMenuCommand : ButtonCommand
                 {
                     UnityCallSDK.U3dCallSDK("118");
                 }
-                UnityCallSDK.U3dCallSDKGameProgress("Scene_Stage_SCCS");
+                UnityCallSDK.U3dCallSDKGameProgress("Scene_Stage_SCCS", null, null, null, null);
                 break;
             case "PauseMenu":
                 if (PlayerPrefs.GetInt("djs") == 1)

@@ -27,6 +27,7 @@ namespace Game.Tests
             PluginManagerUtil.RemoteParameters.Clear();
             AndroidJavaClass.Calls.Clear();
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ClearScoresCache();
+            About.isOpen = false;
         }
 
         public virtual void Dispose()

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the actions a Button runs: releasing the button (ButtonUp) presses the command, which
+/// calls HandlePressed. A command that needs the raw release overrides HandleButtonUp.
+/// </summary>
+[RequireComponent(typeof(Button))]
+public abstract class ButtonCommand : MonoBehaviour
+{
+    private Button commandButton;
+
+    protected virtual void Awake()
+    {
+        commandButton = GetComponent<Button>();
+        if (commandButton != null)
+        {
+            commandButton.ButtonUp += HandleButtonUp;
+        }
+    }
+
+    protected virtual void OnDestroy()
+    {
+        if (commandButton != null)
+        {
+            commandButton.ButtonUp -= HandleButtonUp;
+        }
+    }
+
+    protected virtual void HandleButtonUp(Button button)
+    {
+        HandlePressed(button);
+    }
+
+    /// <summary>
+    /// The command's action; the base has none of its own.
+    /// </summary>
+    protected virtual void HandlePressed(Button button)
+    {
+    }
+}
