@@ -74,6 +74,8 @@ namespace UnityEngine
             DeviceModel = "PC";
             SceneManager.Reset();
             PlayerPrefs.Reload();
+            Prefabs.Clear();
+            Resources.Reset();
         }
 
         /// <summary>Starts the program at its first scene, as the engine does.</summary>
@@ -274,6 +276,7 @@ namespace UnityEngine
             Build(() =>
             {
                 copy = CloneTree(source, map);
+                RefreshActivation(copy);
                 copy.name = source.name + "(Clone)";
                 if (parent != null) copy.transform.SetParent(parent, false);
                 if (position.HasValue) copy.transform.position = position.Value;
@@ -660,5 +663,9 @@ namespace UnityEngine
             }
             SceneManager.OnSceneLoaded(scene, mode);
         }
+
+        /// <summary>Builders of the prefabs' objects by Resources path (the prefab files are not written):
+        /// Resources.Load gives the blank placeholder built by the path's builder, if any.</summary>
+        public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
     }
 }

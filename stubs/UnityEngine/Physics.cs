@@ -66,6 +66,9 @@ namespace UnityEngine
         public bool IsSleeping() { return m_Sleeping; }
         public void Sleep() { m_Sleeping = true; }
         public void WakeUp() { m_Sleeping = false; }
+
+        /// <summary>No forces are simulated: the body keeps its velocity.</summary>
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode) { }
     }
 
     public struct RaycastHit

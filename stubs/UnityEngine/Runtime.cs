@@ -236,7 +236,12 @@ namespace UnityEngine
             if (!s_Placeholders.TryGetValue(path, out placeholder) || placeholder == null)
             {
                 Host.s_CreatingAsset = true;
-                try { placeholder = new GameObject(Path.GetFileName(path)); }
+                try
+                {
+                    placeholder = new GameObject(Path.GetFileName(path));
+                    Action<GameObject> build;
+                    if (Host.Prefabs.TryGetValue(path, out build)) build(placeholder);
+                }
                 finally { Host.s_CreatingAsset = false; }
                 s_Placeholders[path] = placeholder;
             }
@@ -266,6 +271,8 @@ namespace UnityEngine
             for (int i = 0; i < found.Count; i++) typed.SetValue(found[i], i);
             return (Object[])typed;
         }
+
+        internal static void Reset() { s_Placeholders.Clear(); }
     }
 
     public abstract class CustomYieldInstruction : System.Collections.IEnumerator

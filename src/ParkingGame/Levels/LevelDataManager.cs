@@ -1,14 +1,15 @@
 using System;
 using System.Collections.Generic;
+using ParkingGame.DataManagement;
 using UnityEngine;
 
 namespace ParkingGame.Levels
 {
     /// <summary>
     /// The levels of each game mode, in play order, from the Resources file
-    /// "Levels/&lt;mode&gt;/LevelList" (one level name a line).
+    /// "Levels/&lt;mode&gt;/LevelList" (one level name a line), and each level's data file beside it.
     /// </summary>
-    public class LevelDataManager
+    public class LevelDataManager : BinaryResourcesDataManager
     {
         private static LevelDataManager instance;
 
@@ -41,6 +42,14 @@ namespace ParkingGame.Levels
                 levelLists[gameMode] = levels;
             }
             return levels;
+        }
+
+        /// <summary>
+        /// The level's data, or null when the mode has no such level file.
+        /// </summary>
+        public LevelData LoadLevelData(GameMode gameMode, string levelName)
+        {
+            return LoadData<LevelData>("Levels/" + gameMode + "/" + levelName);
         }
     }
 }
