@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ParkingGame.GameConfiguration;
 using ParkingGame.Gameplay;
 using ParkingGame.Levels.Mines;
@@ -28,7 +29,13 @@ namespace Game.Tests
         /// </summary>
         private static void AddVehiclePrefabs()
         {
-            Host.Prefabs["Vehicles/Default"] = car => Body(car, 4.5f).AddComponent<Car>();
+            Host.Prefabs["Vehicles/Default"] = car =>
+            {
+                VehicleEffectsManager effects = Body(car, 4.5f).AddComponent<VehicleEffectsManager>();
+                effects.vehicle = car.AddComponent<Car>();
+                effects.collisionEffect = new[] { new GameObject("Sparks1", typeof(ParticleSystem)), new GameObject("Sparks2", typeof(ParticleSystem)) }
+                    .Select(sparks => { sparks.transform.SetParent(car.transform); return sparks.GetComponent<ParticleSystem>(); }).ToArray();
+            };
             Host.Prefabs["Vehicles/Truck"] = truck =>
             {
                 Body(truck, 7f).AddComponent<Car>();
@@ -57,13 +64,20 @@ namespace Game.Tests
         /// </summary>
         private static GameManager LoadGame(GameMode mode, string level, GameDifficulty difficulty)
         {
+            return LoadGame(mode, level, difficulty, () => { });
+        }
+
+        private static GameManager LoadGame(GameMode mode, string level, GameDifficulty difficulty, System.Action buildMore)
+        {
             BootToMenu();
             AddVehiclePrefabs();
             Host.Scenes["game"] = () =>
             {
+                buildMore();
                 new GameObject("GameManager", typeof(GameManager));
                 new GameObject("PauseMenu", typeof(MenuWindow));
                 new GameObject("PauseMenu", typeof(GameplayPausingMenu));
+                new GameObject("Tutorial_1", typeof(MenuWindow));
             };
             GameSettings.Instance.levelSettings.GameMode = mode;
             GameSettings.Instance.levelSettings.LevelName = level;
@@ -241,6 +255,128 @@ namespace Game.Tests
             mode = GameMode.Extreme;
             Assert.Equal(string.Empty, game.GetNextLevelName(ref mode, 3));
             Assert.Equal(GameMode.Extreme, mode);
+        }
+
+        [Fact]
+        public void TheTutorialZoneOpensItsMenuAndPausesTheLevelOnlyOnce()
+        {
+            GameManager game = LoadGame(GameMode.Beginner, "level01", GameDifficulty.Kids);
+
+            Drive(game, new Vector3(0f, 0f, 8f), 0f);
+            Host.Frame();
+            Assert.Equal("Tutorial_1", MenuManager.Instance.CurrentMenu.name);
+            Assert.True(game.IsPaused);
+
+            MenuManager.Instance.CloseMenu("Tutorial_1", false);
+            game.PauseLevel(false);
+            Drive(game, new Vector3(0f, 0f, 4f), 0f);
+            Host.Frame();
+            Drive(game, new Vector3(0f, 0f, 8f), 0f);
+            Host.Frame();
+            Assert.Null(MenuManager.Instance.CurrentMenu);
+            Assert.False(game.IsPaused);
+        }
+
+        [Fact]
+        public void TheSceneHelpersFollowTheLevelAndCollisionsShowSparks()
+        {
+            Material plain = new Material((Shader)null), passed = new Material((Shader)null);
+            GameManager game = LoadGame(GameMode.Beginner, "level01", GameDifficulty.Kids, () =>
+            {
+                new GameObject("Splash", typeof(DestroyOnGameManagerAwake));
+                new GameObject("MainCamera", typeof(Camera), typeof(DisableCameraWhenFinished));
+                new GameObject("Bumper", typeof(Rigidbody), typeof(BoxCollider), typeof(DetachedPart));
+                GameObject gate = new GameObject("Gate", typeof(MeshRenderer), typeof(WaypointColorChange));
+                gate.GetComponent<MeshRenderer>().sharedMaterial = plain;
+                gate.GetComponent<WaypointColorChange>().meshRen1 = gate.GetComponent<MeshRenderer>();
+                gate.GetComponent<WaypointColorChange>().materialWanted = passed;
+            });
+            Host.Frame();
+            Assert.Null(GameObject.Find("Splash"));
+
+            Rigidbody bumper = GameObject.Find("Bumper").GetComponent<Rigidbody>();
+            game.PauseLevel(true);
+            Assert.True(bumper.isKinematic && bumper.IsSleeping());
+            game.PauseLevel(false);
+            Assert.False(bumper.isKinematic || bumper.IsSleeping());
+
+            // Sparks one frame after a hit, one metre above it; another hit at the same place within
+            // 0.2 s shows none, a later one takes the next sparks.
+            ParticleSystem[] sparks = game.Vehicle.GetComponent<VehicleEffectsManager>().collisionEffect;
+            Collision hit = new Collision(GameObject.Find("Bumper").GetComponent<BoxCollider>(), new ContactPoint(new Vector3(1f, 0.5f, 2f)));
+            game.Vehicle.SendMessage("OnCollisionEnter", hit);
+            Assert.False(sparks[0].isPlaying);
+            Host.Frame();
+            Assert.True(sparks[0].isPlaying);
+            Assert.Equal(new Vector3(1f, 1.5f, 2f), sparks[0].transform.position);
+            game.Vehicle.SendMessage("OnCollisionEnter", hit);
+            Host.Frame();
+            Assert.False(sparks[1].isPlaying);
+            Host.Frames(10);
+            game.Vehicle.SendMessage("OnCollisionEnter", hit);
+            Host.Frame();
+            Assert.True(sparks[1].isPlaying);
+
+            GameObject.Find("Gate").SendMessage("ChangeMaterial");
+            Assert.Same(passed, GameObject.Find("Gate").GetComponent<MeshRenderer>().sharedMaterial);
+            Camera camera = GameObject.Find("MainCamera").GetComponent<Camera>();
+            Drive(game, new Vector3(0f, 0f, 30f), 0f);
+            Assert.True(Host.RunUntil(() => game.GameState == GameState.EndGameScreen, 300));
+            Assert.False(camera.enabled);
+
+            game.RestartLevel();
+            Assert.Same(plain, GameObject.Find("Gate").GetComponent<MeshRenderer>().sharedMaterial);
+            game.LoadLevel();
+            Assert.True(camera.enabled);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheGameConfigChoosesDriftScoringCrashPenaltiesAndWhatTheClockDoesAtTheLimit()
+        {
+            GameConfig config = GameConfigDataManager.Instance.Config;
+            try
+            {
+                config.ScoringMode = ScoringMode.Drift;
+                config.EndGameAtCrash = false;
+                config.TimeSettings.TimeLimitMultiplier = 0.1f;
+                config.TimeSettings.TimeoutBehaviour = TimeoutBehaviour.Continue;
+                GameManager game = LoadGame(GameMode.Beginner, "level01", GameDifficulty.Kids,
+                    () => new GameObject("PointsManager", typeof(PointsManager)));
+
+                // One second sliding sideways at 5 m/s.
+                Drive(game, new Vector3(0f, 0f, 1f), 0f);
+                Host.Frame();
+                game.Vehicle.Rigidbody.velocity = new Vector3(5f, 0f, 0f);
+                Host.Frames(50);
+                game.Vehicle.Rigidbody.velocity = Vector3.zero;
+                Assert.InRange(PointsManager.Instance.GetTotalPoints(), 490f, 510f);
+
+                game.Vehicle.SendMessage("OnCollisionEnter", new Collision(new GameObject("Wall", typeof(BoxCollider)).GetComponent<BoxCollider>(), new ContactPoint(Vector3.zero)));
+                Assert.Equal(game.crashPenaltyTime, game.PenaltyTime);
+
+                // Past the 2 s limit the run goes on.
+                Drive(game, new Vector3(0f, 0f, 30f), 0f);
+                Assert.True(Host.RunUntil(() => game.GameState == GameState.EndGameScreen, 300));
+                Assert.Equal(GameResult.Success, game.GameResult);
+                Assert.True(game.ElapsedTime > 2f);
+                Assert.IsType<DriftLevelScore>(game.Score);
+                Assert.Equal(Mathf.RoundToInt(PointsManager.Instance.GetTotalPoints()), game.Score.finalScore);
+                Assert.Equal(1, game.Score.StarCount);
+                Assert.Equal(game.ElapsedTime + game.PenaltyTime, game.Score.ScoredTime);
+
+                // With Fail, the run ends as failed at the limit.
+                config.TimeSettings.TimeoutBehaviour = TimeoutBehaviour.Fail;
+                game.RestartLevel();
+                Drive(game, new Vector3(0f, 0f, 1f), 0f);
+                Assert.True(Host.RunUntil(() => game.GameState == GameState.EndGameScreen, 150));
+                Assert.Equal(GameResult.Failed, game.GameResult);
+                Assert.InRange(game.ElapsedTime, 2f, 2.05f);
+            }
+            finally
+            {
+                GameConfigDataManager.Instance.LoadGameConfig();
+            }
         }
     }
 }
