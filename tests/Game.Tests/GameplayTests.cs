@@ -78,6 +78,7 @@ namespace Game.Tests
                 new GameObject("PauseMenu", typeof(MenuWindow));
                 new GameObject("PauseMenu", typeof(GameplayPausingMenu));
                 new GameObject("Tutorial_1", typeof(MenuWindow));
+                new GameObject("Loading", typeof(MenuWindow));
             };
             GameSettings.Instance.levelSettings.GameMode = mode;
             GameSettings.Instance.levelSettings.LevelName = level;
@@ -128,6 +129,12 @@ namespace Game.Tests
             Assert.Equal(LevelState.Unlocked, saved[2].LevelState);
             Assert.Equal(LevelState.Locked, saved[3].LevelState);
             Assert.True(game.NextUnlocked);
+
+            // The reward for a watched video doubles the run's score.
+            int score = game.Score.finalScore;
+            game.jiabei();
+            LevelScoreDataManager.Instance.ClearScoresCache();
+            Assert.Equal(2 * score, LevelScoreDataManager.Instance.LoadModeScores(GameMode.Beginner, GameDifficulty.Kids, VehicleType.Default)[0].ScoreBest);
             Assert.Empty(Host.Exceptions);
         }
 
@@ -151,7 +158,9 @@ namespace Game.Tests
             Assert.False(game.NextUnlocked);
 
             mine.transform.position += Vector3.right;
+            MenuManager.Instance.OpenMenu("Loading", false);
             game.RestartLevel();
+            Assert.Null(MenuManager.Instance.CurrentMenu);
             Assert.Equal(1, restarts);
             Assert.Equal(GameState.WaitingForPlayer, game.GameState);
             Assert.Equal(0f, game.ElapsedTime);
