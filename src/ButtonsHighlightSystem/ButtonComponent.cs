@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Utils = ButtonsHighlightSystem.ButtonsHighlightUtils;
+using Utils = ButtonsHighlightSystem.Utils;
 
 namespace ButtonsHighlightSystem
 {

@@ -419,7 +419,7 @@ namespace ButtonsHighlightSystem
 
                             // . IF AREA/BUTTON INTERSECTION IS AT LEAST 1% WE FIND THAT THIS BUTTON IS IN THIS AREA
 
-                            if (percent >= k_MIN_PERCENT_OF_AREA_TO_BE_DETECTED)
+                            if (percent >= ButtonsHighlightManager.k_MIN_PERCENT_OF_AREA_TO_BE_DETECTED)
                             {
                                 result.Add(temp[x]);
                             }

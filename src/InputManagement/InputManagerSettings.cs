@@ -1,7 +1,7 @@
 namespace InputManagement
 {
 	using System;
-	using DataManagement;
+	using ParkingGame.DataManagement;
 	using UnityEngine;
 
 	/// <summary>
