@@ -131,6 +131,7 @@ public class ApplicationInitialization : MonoBehaviour
 		SocialAgent.Init();
 
 		ControllerMenuSupportAgent.Init();
+		InputManagement.InputManagerBinding.Bind();
 		ValvitixAsyncMultiplayerManager.Init();
 	}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// One menu screen, found by its object's name. It registers with MenuManager on Awake and hides
-/// itself until opened; an animated open or close takes transitionTime seconds of real time.
+/// its content until opened; an animated open or close takes transitionTime seconds of real time.
 /// </summary>
 public class MenuWindow : MonoBehaviour
 {
@@ -25,10 +25,7 @@ public class MenuWindow : MonoBehaviour
         {
             MenuManager.Instance.RegisterMenu(this);
         }
-        if (CurrentMenuState == MenuState.Closed)
-        {
-            gameObject.SetActive(false);
-        }
+        ShowContent(CurrentMenuState != MenuState.Closed);
     }
 
     void OnDestroy()
@@ -42,6 +39,18 @@ public class MenuWindow : MonoBehaviour
     public void SetState(MenuState state)
     {
         CurrentMenuState = state;
-        gameObject.SetActive(state != MenuState.Closed);
+        ShowContent(state != MenuState.Closed);
+    }
+
+    /// <summary>
+    /// The window's content is its children; the window object itself stays active, so scripts on
+    /// it follow the menu's events while it is closed.
+    /// </summary>
+    private void ShowContent(bool show)
+    {
+        foreach (Transform child in transform)
+        {
+            child.gameObject.SetActive(show);
+        }
     }
 }
