@@ -16,7 +16,7 @@ namespace Garage
             if (vehiclesParameters == null)
                 vehiclesParameters = new Dictionary<VehicleType, GarageVehicleSerializableParameters>();
 
-            currentVehicleType = VehicleType.none;
+            currentVehicleType = VehicleType.NotSet;
         }
 
         public Dictionary<VehicleType, GarageVehicleSerializableParameters> vehiclesParameters { get; set; }

@@ -1,4 +1,4 @@
-using DataManagement;
+using ParkingGame.DataManagement;
 using UnityEngine;
 
 namespace Garage

@@ -15,6 +15,7 @@ namespace ParkingGame.DataManagement
         private static readonly JsonSerializerOptions options = new JsonSerializerOptions
         {
             WriteIndented = true,
+            IncludeFields = true,
             Converters = { new JsonStringEnumConverter() }
         };
 
