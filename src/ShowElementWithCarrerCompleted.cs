@@ -96,7 +96,7 @@ public class ShowElementWithCarrerCompleted : MonoBehaviour {
 
         bool shouldBeActive = true;
         for (int i = 0; i < CurrentModeScoreData.Count; i++) {
-            if (CurrentModeScoreData[i].LevelState == LevelState.locked) {
+            if (CurrentModeScoreData[i].LevelState == LevelState.Locked) {
                 shouldBeActive = false;
             }
         }

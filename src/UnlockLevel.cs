@@ -206,7 +206,7 @@ public class UnlockLevel : MonoBehaviour
             // empty, and the scene is still loaded.
             if (levelIndex < levelList.Length)
                 if (ParkingGame.Gameplay.GameManager.Instance.CurrentModeScoreData[levelIndex].LevelState !=
-                    LevelState.LEVEL_LOCKED)
+                    LevelState.Locked)
                     nextLevelName = levelList[levelIndex];
 
             GameSettings.Instance.levelSettings.GameplayType = GameplayType.SinglePlayer;

@@ -6,6 +6,7 @@ using ParkingGame.Levels;
 using ParkingGame.Scoring;
 using Settings;
 using UnityEngine;
+using LevelSettings = Settings.LevelSettings;
 
 namespace ParkingGame.Gameplay
 {
