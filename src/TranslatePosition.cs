@@ -73,7 +73,7 @@ public class TranslatePosition : MonoBehaviour
 						worldCam = CameraSettingsManager.Instance.CabCamera.transform.GetChild(0).GetComponent<Camera>();
 						targetOffset = targetOffsetCabCam;
 				}
-				else if (cameraType == CameraType.FollowCar) {
+				else if (cameraType == CameraType.Outside) {
 							worldCam = CameraSettingsManager.Instance.CarCamera.camera;
 							targetOffset = targetOffsetOutsideCam;
 				}

@@ -173,12 +173,19 @@ namespace ParkingGame.Cameras
         {
             public TransformValue cabSensorOffset;
             public TransformValue mirrorPlacement;
+            public TransformValue mirrorPlacementMiddle = new TransformValue();
+
+            public CamerasPlacement() : this(new TransformValue(), new TransformValue()) { }
 
             public CamerasPlacement(TransformValue cabSensorOffset, TransformValue mirrorPlacement)
             {
                 this.cabSensorOffset = cabSensorOffset;
                 this.mirrorPlacement = mirrorPlacement;
             }
+
+            public TransformValue CabSensorOffset { get { return cabSensorOffset; } }
+            public TransformValue MirrorPlacement { get { return mirrorPlacement; } }
+            public TransformValue MirrorPlacementMiddle { get { return mirrorPlacementMiddle; } }
         }
     }
 }

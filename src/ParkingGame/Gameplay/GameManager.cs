@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using ParkingGame.GameConfiguration;
 using ParkingGame.Levels;
 using ParkingGame.Scoring;
+using ParkingGame.VehicleSettings;
 using Settings;
 using UnityEngine;
 
@@ -214,6 +215,7 @@ namespace ParkingGame.Gameplay
 
             BuildLevel(levelData.Elements);
             SpawnVehicle(settings.VehicleType);
+            VehicleSettingsManager.Instance.LoadVehicleSettings(settings.GameDifficulty, settings.VehicleType);
             ResetRun();
 
             IsLevelLoaded = true;

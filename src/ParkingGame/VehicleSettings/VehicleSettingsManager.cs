@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using DataManagement;
+using ParkingGame.DataManagement;
 
 namespace ParkingGame.VehicleSettings
 {
