@@ -7,6 +7,8 @@ public class CarController : MonoBehaviour
 {
     /// <summary>-1 (full left) to 1 (full right).</summary>
     public float steering;
+    /// <summary>0 (off) to 1 (full).</summary>
+    public float brake;
 }
 
 /// <summary>Engine and gearbox. Gears are numbered with the reverse gears below neutral.</summary>
@@ -22,9 +24,10 @@ public class Drivetrain : MonoBehaviour
     public float engineAngularVelo;
 }
 
-/// <summary>The car's physical set-up, which a Setup loads into.</summary>
+/// <summary>The car's physical set-up, which a Setup loads into; the stand-in holds the set-up's text.</summary>
 public class CarDynamics : MonoBehaviour
 {
+    public string setupData;
 }
 
 /// <summary>The car's wheels.</summary>
@@ -44,12 +47,10 @@ public class Wheel : MonoBehaviour
     public void ResetSkidmarks() { }
 }
 
-/// <summary>Loads a saved car set-up; the stand-in keeps the set-up's text.</summary>
+/// <summary>Loads a saved car set-up into the car's CarDynamics.</summary>
 public class Setup : MonoBehaviour
 {
-    public string setupData;
-
-    public void LoadSetup(string data) { setupData = data; }
+    public void LoadSetup(string data) { GetComponent<CarDynamics>().setupData = data; }
 }
 
 /// <summary>The car's engine and skid sounds: none are played.</summary>

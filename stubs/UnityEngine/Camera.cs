@@ -93,5 +93,8 @@ namespace UnityEngine
             Vector3 through = ScreenToWorldPoint(new Vector3(position.x, position.y, 1f));
             return new Ray(transform.position, through - transform.position);
         }
+
+        /// <summary>The projection the camera would draw with: identity until set, as nothing is drawn.</summary>
+        public Matrix4x4 projectionMatrix = Matrix4x4.identity;
     }
 }

@@ -187,5 +187,11 @@ namespace UnityEngine
 
         public Vector3 MultiplyPoint3x4(Vector3 point) { return translation + rotation * Vector3.Scale(scale, point); }
         public Vector3 MultiplyPoint(Vector3 point) { return MultiplyPoint3x4(point); }
+
+        /// <summary>b applied first, then a; exact when b does not rotate or a scales evenly.</summary>
+        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
+        {
+            return TRS(a.MultiplyPoint3x4(b.translation), a.rotation * b.rotation, Vector3.Scale(a.scale, b.scale));
+        }
     }
 }

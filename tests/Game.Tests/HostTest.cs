@@ -29,6 +29,7 @@ namespace Game.Tests
             StoreBilling.Clear();
             PluginManagerUtil.RemoteParameters.Clear();
             AndroidJavaClass.Calls.Clear();
+            PluginAgents.RemotePrefsAgent.DeleteAll();
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ScoreReloadHandler = null;
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ClearScoresCache();
             About.isOpen = false;
