@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Performance;
 using Settings;
-using Logic;
 
 namespace Garage
 {

@@ -17,9 +17,14 @@ namespace Garage
         {
         }
 
+        /// <summary>
+        /// A vehicle new to the garage starts at its stock settings, upgradable to as many levels as
+        /// it has upgrade settings.
+        /// </summary>
         public GarageVehicleSerializableParameters(VehicleType vehicleType)
         {
             this.vehicleType = vehicleType;
+            maxUpgradeLevel = GarageUpgrades.GetMaxUpgradeLevelForVehicle(vehicleType);
         }
 
         public override string ToString()

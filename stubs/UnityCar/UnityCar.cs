@@ -25,6 +25,8 @@ public class Drivetrain : MonoBehaviour
 /// <summary>The car's physical set-up, which a Setup loads into.</summary>
 public class CarDynamics : MonoBehaviour
 {
+    /// <summary>The text of the set-up last loaded into the car.</summary>
+    public string setupData;
 }
 
 /// <summary>The car's wheels.</summary>
@@ -44,12 +46,12 @@ public class Wheel : MonoBehaviour
     public void ResetSkidmarks() { }
 }
 
-/// <summary>Loads a saved car set-up; the stand-in keeps the set-up's text.</summary>
+/// <summary>Loads a saved car set-up into the car's CarDynamics; the stand-in keeps the set-up's text.</summary>
 public class Setup : MonoBehaviour
 {
     public string setupData;
 
-    public void LoadSetup(string data) { setupData = data; }
+    public void LoadSetup(string data) { setupData = data; GetComponent<CarDynamics>().setupData = data; }
 }
 
 /// <summary>The car's engine and skid sounds: none are played.</summary>

@@ -171,5 +171,8 @@ namespace UnityEngine
         }
 
         public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
+
+        /// <summary>Turns the transform by angle degrees about axis, in its own space.</summary>
+        public void Rotate(Vector3 axis, float angle) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis); }
     }
 }

@@ -31,6 +31,7 @@ namespace Game.Tests
             AndroidJavaClass.Calls.Clear();
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ScoreReloadHandler = null;
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ClearScoresCache();
+            Garage.GarageConfigDataManager.Instance.LoadGarageConfig();
             About.isOpen = false;
         }
 
