@@ -32,6 +32,7 @@ namespace Game.Tests
             PluginAgents.RemotePrefsAgent.DeleteAll();
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ScoreReloadHandler = null;
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ClearScoresCache();
+            Garage.GarageConfigDataManager.Instance.LoadGarageConfig();
             About.isOpen = false;
         }
 
