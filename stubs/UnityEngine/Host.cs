@@ -343,6 +343,15 @@ namespace UnityEngine
                     {
                         if (f.GetValue(c) is Object o && map.TryGetValue(o, out Object m)) f.SetValue(c, m);
                     }
+                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)
+                        && typeof(Object).IsAssignableFrom(f.FieldType.GetGenericArguments()[0]) && f.GetValue(c) is IList list)
+                    {
+                        // A list of references is the copy's own, pointing at the copies too.
+                        IList copy = (IList)Activator.CreateInstance(f.FieldType);
+                        foreach (object item in list)
+                            copy.Add(item is Object o && map.TryGetValue(o, out Object m) ? m : item);
+                        f.SetValue(c, copy);
+                    }
                 }
             }
         }

@@ -90,6 +90,8 @@ namespace UnityEngine
             {
                 float distance;
                 if (!c.IsLive || c.isTrigger || !c.bounds.IntersectRay(ray, out distance) || distance > maxDistance) continue;
+                // As the engine's, a ray does not hit a collider it starts inside.
+                if (c.bounds.Contains(origin)) continue;
                 if (hit && distance >= hitInfo.distance) continue;
                 hit = true;
                 hitInfo = new RaycastHit { point = ray.GetPoint(distance), distance = distance, collider = c };

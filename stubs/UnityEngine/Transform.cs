@@ -171,5 +171,13 @@ namespace UnityEngine
         }
 
         public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
+
+        /// <summary>Turns the transform by angle degrees about axis through the world point point.</summary>
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
     }
 }

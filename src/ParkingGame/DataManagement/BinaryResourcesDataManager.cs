@@ -8,7 +8,8 @@ namespace ParkingGame.DataManagement
 {
     /// <summary>
     /// Loads data shipped with the game from a Resources file. Free-form values keep their types:
-    /// a whole number is an int, a number with a fraction a float, text a string.
+    /// a whole number is an int, a number with a fraction a float, text a string, a list of number
+    /// lists a float[][], another list an object[].
     /// </summary>
     public class BinaryResourcesDataManager
     {
@@ -48,6 +49,12 @@ namespace ParkingGame.DataManagement
                         if (reader.TryGetInt32(out whole))
                             return whole;
                         return reader.GetSingle();
+                    case JsonTokenType.StartArray:
+                        List<object> items = JsonSerializer.Deserialize<List<object>>(ref reader, options);
+                        // A list of number lists (a curve's points) is a float[][].
+                        if (items.Count > 0 && items.TrueForAll(item => item is Array))
+                            return items.ConvertAll(item => ToFloats((Array)item)).ToArray();
+                        return items.ToArray();
                     default:
                         return JsonSerializer.Deserialize<Dictionary<string, object>>(ref reader, options);
                 }
@@ -56,6 +63,14 @@ namespace ParkingGame.DataManagement
             public override void Write(Utf8JsonWriter writer, object value, JsonSerializerOptions options)
             {
                 JsonSerializer.Serialize(writer, value, value.GetType(), options);
+            }
+
+            private static float[] ToFloats(Array numbers)
+            {
+                float[] floats = new float[numbers.Length];
+                for (int i = 0; i < floats.Length; i++)
+                    floats[i] = Convert.ToSingle(numbers.GetValue(i));
+                return floats;
             }
         }
     }

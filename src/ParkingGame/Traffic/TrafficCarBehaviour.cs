@@ -84,7 +84,7 @@ namespace ParkingGame.Traffic
         bool slowPerformance;
         float[] maxDistance;
         public float[] currentDistance;
-        bool brakeLampsOn = false;
+        bool brakeLampsOn { get { return wheelBraking; } set { wheelBraking = value; } }
         float disableBrakingTime;
         float minBrakingDuration = 0.5f;
         float currentCarBrakeFactor;
@@ -106,6 +106,8 @@ namespace ParkingGame.Traffic
 
         public float currentTranslateSpeed;
         public override Transform Model => modelTransform;
+        public override bool Crashed => crashed;
+        public override float CurrentVelocity => currentTranslateSpeed;
 
         Vector3 _velocityPosition;
         float _velocityAngle;
@@ -206,7 +208,7 @@ namespace ParkingGame.Traffic
             {
                 return TrafficCrossroad.DirectionOnCrossroad.left;
             }
-            return TrafficCrossroad.DirectionOnCrossroad.straight;
+            return TrafficCrossroad.DirectionOnCrossroad.forwards;
         }
 
         IEnumerator StartBlink(TrafficCrossroad.DirectionOnCrossroad dir)

@@ -12,7 +12,7 @@ namespace ParkingGame.Traffic
         public HandlesLock      handlesLock = HandlesLock.RecommendedPosition;
         public VehicleSpawningMode vehicleSpawningMode;
         public TrafficVehicleType  trafficVehicleType;
-        public CurveData              curveData;
+        public CurveData              curveData = new CurveData();
         public bool                   symetricCurve;
         public string                 elementGuid;
         public TrafficPoint           trafficPointNext;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using ParkingGame.Gameplay;
+using ParkingGame.Traffic;
 
 namespace ParkingGame.Traffic_v2
 {

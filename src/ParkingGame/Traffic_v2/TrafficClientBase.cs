@@ -1,4 +1,3 @@
-using ParkingGame.Navigation;
 using UnityEngine;
 
 namespace ParkingGame.Traffic_v2
