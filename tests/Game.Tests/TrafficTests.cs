@@ -116,13 +116,13 @@ namespace Game.Tests
             GameSettings.Instance.levelSettings.LevelName = "level03";
             GameSettings.Instance.levelSettings.GameDifficulty = GameDifficulty.Kids;
             UnitySceneManager.LoadUnityScene(UnitySceneManager.GameSceneName);
-            Assert.True(Host.RunUntil(() => TrafficManager.Instance != null && Object.FindObjectsOfType<TrafficCarBehaviour>().Length == 3, 100));
+            Assert.True(Host.RunUntil(() => TrafficManager.Instance != null && Object.FindObjectsOfType<TrafficCarBehaviour>().Length == 4, 100));
             return GameManager.Instance;
         }
 
-        private static TrafficCarBehaviour CarAt(float x)
+        private static TrafficCarBehaviour CarAt(float x, float z)
         {
-            return Object.FindObjectsOfType<TrafficCarBehaviour>().Single(car => Mathf.Abs(car.transform.position.x - x) < 1f);
+            return Object.FindObjectsOfType<TrafficCarBehaviour>().Single(car => Vector3.Distance(car.transform.position, new Vector3(x, 0f, z)) < 1f);
         }
 
         [Fact]
@@ -130,7 +130,7 @@ namespace Game.Tests
         {
             GameManager game = LoadTrafficLevel();
             TrafficLightCrossroad lights = Object.FindObjectOfType<TrafficLightCrossroad>();
-            TrafficCarBehaviour car = CarAt(40f);
+            TrafficCarBehaviour car = CarAt(40f, -20f);
             TrafficCarVisualUpdate visual = car.GetComponent<TrafficCarVisualUpdate>();
             Assert.Equal(new Vector3(40f, 0f, -20f), car.transform.position);
             // The player drives off: the run's clock, which paces the stop lamps, runs.
@@ -190,34 +190,44 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => !visual.leftLight.activeSelf, 30));
             Assert.Empty(Host.Exceptions);
         }
+
         [Fact]
         public void TriggeredCarsWaitForThePlayerTakeThePlainCrossroadOneAtATimeAndStopAtTheEnd()
         {
             GameManager game = LoadTrafficLevel();
-            TrafficCarBehaviour north = CarAt(-40f);
-            TrafficCarBehaviour east = CarAt(-70f);
+            TrafficCarBehaviour north = CarAt(-40f, -10f);
+            TrafficCarBehaviour follower = CarAt(-40f, -25f);
+            TrafficCarBehaviour east = CarAt(-70f, 20f);
             Host.Frames(50);
             Assert.Equal(new Vector3(-40f, 0f, -10f), north.transform.position);
             Assert.Equal(new Vector3(-70f, 0f, 20f), east.transform.position);
 
-            // The player drives off: both groups start, and the first at the crossroad takes it.
+            // The player drives off: both groups start; the northbound car takes the crossroad and
+            // the eastbound one, there at the same time, waits at its edge.
             game.Vehicle.transform.position = Vector3.forward;
-            Assert.True(Host.RunUntil(() => north.crossroadStop || east.crossroadStop, 300));
-            TrafficCarBehaviour waiting = north.crossroadStop ? north : east;
-            TrafficCarBehaviour crossing = waiting == north ? east : north;
-            Assert.False(crossing.crossroadStop);
-            Assert.True(Host.RunUntil(() => waiting.currentTranslateSpeed == 0f, 200));
-            Vector3 held = waiting.transform.position;
+            Assert.True(Host.RunUntil(() => east.crossroadStop, 300));
+            Assert.False(north.crossroadStop);
+            Assert.True(Host.RunUntil(() => east.currentTranslateSpeed == 0f, 200));
+            Vector3 held = east.transform.position;
 
-            // The waiting car goes on only once the other has left the crossroad's zone.
-            Assert.True(Host.RunUntil(() => !waiting.crossroadStop, 300));
-            Bounds zone = Object.FindObjectOfType<TrafficCrossroad>().GetComponent<BoxCollider>().bounds;
-            Assert.False(zone.Contains(crossing.transform.position));
-            Assert.True(Vector3.Distance(crossing.transform.position, new Vector3(-40f, 0f, 20f)) > 5f);
-            Assert.True(Vector3.Distance(held, waiting.transform.position) < 0.01f);
+            // It goes on only once the other has left the crossroad's zone (z 15 to 25).
+            Assert.True(Host.RunUntil(() => !east.crossroadStop, 300));
+            Assert.True(north.transform.position.z > 25f);
+            Assert.True(Vector3.Distance(held, east.transform.position) < 0.01f);
 
-            // Their groups stop the cars at the end of their chains.
-            Assert.True(Host.RunUntil(() => north.Crashed && east.Crashed, 600));
+            // The follower keeps its distance behind the leader and waits its turn after the
+            // waiting car; the group stops the leaders at the end of their chains.
+            float closest = float.MaxValue;
+            System.Func<bool, bool> gap = done =>
+            {
+                closest = Mathf.Min(closest, north.transform.position.z - follower.transform.position.z);
+                return done;
+            };
+            Assert.True(Host.RunUntil(() => gap(follower.crossroadStop), 300));
+            Assert.True(Host.RunUntil(() => gap(!follower.crossroadStop), 300));
+            Assert.True(east.transform.position.x > -35f);
+            Assert.True(Host.RunUntil(() => gap(north.Crashed && east.Crashed && follower.currentTranslateSpeed < 0.01f), 600));
+            Assert.InRange(closest, 6f, 20f);
             Vector3 northEnd = north.transform.position, eastEnd = east.transform.position;
             Host.Frames(20);
             Assert.Equal(northEnd, north.transform.position);
