@@ -112,7 +112,7 @@ namespace Game.Tests
                 new GameObject("GameStateRecorder", typeof(GameStateRecorder));
                 new GameObject("Loading", typeof(MenuWindow));
             };
-            GameSettings.Instance.levelSettings.GameMode = GameMode.Beginner;
+            GameSettings.Instance.levelSettings.GameMode = GameMode.Advanced;
             GameSettings.Instance.levelSettings.LevelName = "level03";
             GameSettings.Instance.levelSettings.GameDifficulty = GameDifficulty.Kids;
             UnitySceneManager.LoadUnityScene(UnitySceneManager.GameSceneName);
