@@ -67,7 +67,7 @@ namespace Game.Tests
             return LoadGame(mode, level, difficulty, () => { });
         }
 
-        private static GameManager LoadGame(GameMode mode, string level, GameDifficulty difficulty, System.Action buildMore)
+        internal static GameManager LoadGame(GameMode mode, string level, GameDifficulty difficulty, System.Action buildMore)
         {
             BootToMenu();
             AddVehiclePrefabs();

@@ -211,5 +211,39 @@ namespace ParkingGame.Cameras
                 CameraPositionChanged(cameraPosition, cameraType);
             }
         }
+
+        /// <summary>
+        /// The outside camera's position and yaw, kept to put the camera back after a cut scene.
+        /// </summary>
+        public class OutsideCameraSettings
+        {
+            public RelativeCameraPosition cameraPosition;
+            public float yawAngle;
+        }
+
+        /// <summary>
+        /// The outside camera as it was when the last bus stop turned it.
+        /// </summary>
+        public OutsideCameraSettings LastOutsideCameraSettings { get; private set; }
+
+        /// <summary>
+        /// At a bus stop the outside camera turns 90 degrees to the bus's door.
+        /// </summary>
+        public void SetCameraForBusStop()
+        {
+            LastOutsideCameraSettings = new OutsideCameraSettings();
+            LastOutsideCameraSettings.cameraPosition = CurrentCameraPosition;
+            LastOutsideCameraSettings.yawAngle = carCamera.yawAngle;
+            carCamera.yawAngle = 90;
+        }
+
+        /// <summary>
+        /// Puts the outside camera where the settings say, whatever was chosen meanwhile.
+        /// </summary>
+        public void ForceCameraPosition(OutsideCameraSettings settings)
+        {
+            carCamera.yawAngle = settings.yawAngle;
+            SetCamera(CameraType.Outside, settings.cameraPosition);
+        }
     }
 }

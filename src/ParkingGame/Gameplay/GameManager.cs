@@ -540,6 +540,8 @@ namespace ParkingGame.Gameplay
             {
                 case ScoringMode.Drift:
                     return new DriftLevelScore();
+                case ScoringMode.Comfort:
+                    return new ComfortScore();
                 default:
                     return new LevelScore();
             }

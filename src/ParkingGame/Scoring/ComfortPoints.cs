@@ -333,7 +333,7 @@ namespace ParkingGame.Scoring {
         }
 
         private IEnumerator BusStopCutScene() {
-	        if(CameraSettingsManager.Instance.CurrentCamType == CameraSettingsManager.CameraType.Outside) {
+	        if(CameraSettingsManager.Instance.CurrentCamType == CameraType.Outside) {
 	            CameraSettingsManager.Instance.SetCameraForBusStop();
 	        }
 	        else {
@@ -358,7 +358,7 @@ namespace ParkingGame.Scoring {
                 GameManager.Instance.Vehicle.StopEngine();
             }
             else {
-            	if(CameraSettingsManager.Instance.CurrentCamType == CameraSettingsManager.CameraType.Outside) {
+            	if(CameraSettingsManager.Instance.CurrentCamType == CameraType.Outside) {
                 	CameraSettingsManager.Instance.ForceCameraPosition(CameraSettingsManager.Instance.LastOutsideCameraSettings);
                 }
                 else {
