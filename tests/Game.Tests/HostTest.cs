@@ -29,8 +29,10 @@ namespace Game.Tests
             StoreBilling.Clear();
             PluginManagerUtil.RemoteParameters.Clear();
             AndroidJavaClass.Calls.Clear();
+            PluginAgents.RemotePrefsAgent.DeleteAll();
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ScoreReloadHandler = null;
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ClearScoresCache();
+            Garage.GarageConfigDataManager.Instance.LoadGarageConfig();
             About.isOpen = false;
         }
 
