@@ -26,9 +26,16 @@ public abstract class ButtonCommand : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A ButtonConditionAsync on the button holds the press until the condition is fulfilled.
+    /// </summary>
     protected virtual void HandleButtonUp(Button button)
     {
-        HandlePressed(button);
+        ButtonConditionAsync condition = GetComponent<ButtonConditionAsync>();
+        if (condition != null)
+            condition.RunWhenFullfiled(() => HandlePressed(button));
+        else
+            HandlePressed(button);
     }
 
     /// <summary>

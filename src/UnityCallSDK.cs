@@ -1170,6 +1170,11 @@ public class UnityCallSDK : Singleton<UnityCallSDK>
 		{
 			SDKCallU3D("9|0"); 
 		}
+		// The interstitial every interval, once the loading scene has started it.
+		if (fiftyState)
+		{
+			StartFifty();
+		}
 		 // Refreshes the banner only when stateBanner is 0 and the "djs" preference is 1.
 		 if (Singleton<UnityCallSDK>.Instance.stateBanner == 0 && PlayerPrefs.GetInt("djs") == 1)
         {

@@ -71,9 +71,9 @@ namespace WelrozaMusicStreaming
         {
             switch (adType)
             {
-                case AdType.PREROLL:
+                case AdType.Preroll:
                     return m_prerollUrl;
-                // Every type other than PREROLL gets the midroll address.
+                // Every type other than Preroll gets the midroll address.
                 default:
                     return m_midrollUrl;
             }

@@ -22,10 +22,16 @@ namespace UnityEngine
             Calls.Add(className + "." + methodName + "(" + string.Join(",", args) + ")");
         }
 
+        /// <summary>
+        /// A string answer is "0"; the answer to an ad's state query (U3dCallIOSBackString) also
+        /// carries its times, none here: "0,0,0,0".
+        /// </summary>
         public T CallStatic<T>(string methodName, params object[] args)
         {
             CallStatic(methodName, args);
-            return typeof(T) == typeof(string) ? (T)(object)"0" : default(T);
+            if (typeof(T) != typeof(string))
+                return default(T);
+            return (T)(object)(methodName == "U3dCallIOSBackString" ? "0,0,0,0" : "0");
         }
     }
 }

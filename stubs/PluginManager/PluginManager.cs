@@ -54,6 +54,12 @@ public static class PluginManager
         return string.Empty;
     }
 
+    /// <summary>Whether the config leaves the in-app locked; it unlocks none.</summary>
+    public static bool IsInappLock(string key)
+    {
+        return true;
+    }
+
     public static void GetWorldRank(string leaderboardId)
     {
     }

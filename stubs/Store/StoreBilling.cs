@@ -17,6 +17,12 @@ public static class StoreBilling
         return false;
     }
 
+    /// <summary>Consumes a bought consumable: the purchase is used up and the product can be bought again.</summary>
+    public static void Consume(string productId)
+    {
+        purchased.Remove(productId);
+    }
+
     /// <summary>A test's way to stand for a purchase the store has confirmed.</summary>
     public static void MarkPurchased(string productId)
     {
