@@ -87,6 +87,7 @@ namespace Game.Tests
             {
                 GameObject manager = new GameObject("MenuManager", typeof(MenuManager));
                 new GameObject("Levels", typeof(MenuWindow)).transform.SetParent(manager.transform, false);
+                new GameObject("CurrencyMenu", typeof(MenuWindow), typeof(CurrencyIAPMenu)).transform.SetParent(manager.transform, false);
             });
             GameObject button = NewButton(go =>
             {
@@ -98,6 +99,13 @@ namespace Game.Tests
             Assert.False(condition.IsFullfiled());
             Press(button);
             Assert.Null(MenuManager.Instance.CurrentMenu);
+
+            // An item with a currency price is offered in the currency menu instead.
+            PluginManagerUtil.RemoteParameters["iap_level_all_CURRENCY_PRICE"] = "500";
+            Press(button);
+            Assert.Equal("CurrencyMenu", MenuManager.Instance.CurrentMenu.name);
+            Assert.Equal(IAPItemID.iap_level_all, CurrencyIAPMenu.Instance.ItemID);
+            MenuManager.Instance.GoBack(false);
 
             StoreBilling.MarkPurchased("iap_level_all");
             Assert.True(condition.IsFullfiled());
@@ -145,11 +153,6 @@ namespace Game.Tests
             // Only a consumable is used up.
             StoreManager.Instance.UseConsumableItem(IAPItemID.iap_deluxe);
             Assert.True(Owned(IAPItemID.iap_deluxe));
-
-            // Without a currency price the currency menu is not offered.
-            Assert.False(StoreManager.Instance.CanPurchaseWithCurrency(IAPItemID.iap_level_all));
-            PluginManagerUtil.RemoteParameters["iap_level_all_CURRENCY_PRICE"] = "500";
-            Assert.True(StoreManager.Instance.CanPurchaseWithCurrency(IAPItemID.iap_level_all));
         }
 
         [Fact]
