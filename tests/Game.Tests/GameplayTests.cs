@@ -350,7 +350,7 @@ namespace Game.Tests
                 config.EndGameAtCrash = false;
                 config.TimeSettings.TimeLimitMultiplier = 0.1f;
                 config.TimeSettings.TimeoutBehaviour = TimeoutBehaviour.Continue;
-                GameManager game = LoadGame(GameMode.Beginner, "level01", GameDifficulty.Kids,
+                GameManager game = LoadGame(GameMode.Beginner, "level01", GameDifficulty.Baby,
                     () => new GameObject("PointsManager", typeof(PointsManager)));
 
                 // One second sliding sideways at 5 m/s.

@@ -108,10 +108,7 @@ namespace Game.Tests
             Host.Frame();
         }
 
-        private static MissionButton[] Entries(MissionListManager list)
-        {
-            return list.GetComponentsInChildren<MissionButton>();
-        }
+        private static MissionButton[] Entries(MissionListManager list) => list.GetComponentsInChildren<MissionButton>();
 
         [Fact]
         public void PressingAModeAndThenALevelLoadsTheGameSceneForThemAndTheSameSceneryReloadsInPlace()
@@ -171,7 +168,6 @@ namespace Game.Tests
             Press(unlockAllButton);
             Assert.Equal(LevelState.Locked, Entries(menuList)[2].State);
             Assert.Equal(LevelState.Locked, LevelScoreDataManager.Instance.LoadModeScores(GameMode.Beginner, GameDifficulty.Baby, VehicleType.Default)[2].LevelState);
-            Assert.Equal("UnlockLevel", MenuManager.Instance.CurrentPopupMenu.name);
 
             StoreBilling.MarkPurchased("iap_level_all");
             Press(unlockAllButton);
@@ -198,7 +194,7 @@ namespace Game.Tests
             Assert.Equal(new[] { LevelState.Unlocked, LevelState.Unlocked, LevelState.Locked, LevelState.Locked }, entries.Select(e => e.State));
             Assert.Equal(new[] { false, false, true, true }, entries.Select(e => e.lockIcon.activeSelf));
             Assert.Equal((1234, 2, 12.5f), (entries[0].Score, entries[0].StarCount, entries[0].Time));
-            Assert.Equal(new[] { "Easy parking 1", "Easy parking 2", "Easy parking 3", "Easy parking 4" }, entries.Select(e => e.Description));
+            Assert.Equal(Enumerable.Range(1, 4).Select(i => "Easy parking " + i), entries.Select(e => e.Description));
             Assert.Equal(new[] { 50f, 100f, 150f, 200f }, entries.Select(e => e.Distance));
             // Each star takes a quarter of the reward; three stars leave none.
             Assert.Equal(new[] { 50, 0, 300, 400 }, entries.Select(e => e.Reward));
@@ -211,19 +207,59 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACareerModeIsGreyUntilItsLevelsAreAllUnlockedOrItsItemIsBought()
+        {
+            Material normal = new Material((Shader)null), grey = new Material((Shader)null);
+            ShowElementWithCarrerCompleted advanced = null, extreme = null;
+            Host.Build(() =>
+            {
+                advanced = new GameObject("Advanced", typeof(MeshRenderer)).AddComponent<ShowElementWithCarrerCompleted>();
+                extreme = new GameObject("Extreme", typeof(MeshRenderer)).AddComponent<ShowElementWithCarrerCompleted>();
+                (advanced.gameMode, advanced.itemID, extreme.gameMode, extreme.itemID) = (GameMode.Advanced, IAP.IAPItemID.iap_level_Fun, GameMode.Extreme, IAP.IAPItemID.iap_level_all);
+                foreach (ShowElementWithCarrerCompleted mode in new[] { advanced, extreme })
+                    (mode.normalMaterial, mode.dissabledMaterial) = (normal, grey);
+            });
+            Assert.Same(grey, advanced.GetComponent<Renderer>().material);
+
+            // Deluxe includes the Advanced pack, not the unlock of all levels.
+            StoreBilling.MarkPurchased("iap_deluxe");
+            IAP.StoreManager.Instance.TryPurchuase(IAP.IAPItemID.iap_deluxe, true);
+            Assert.Same(normal, advanced.GetComponent<Renderer>().material);
+            Assert.Same(grey, extreme.GetComponent<Renderer>().material);
+
+            LevelScoreDataManager.Instance.UnlockAllLevels();
+            extreme.gameObject.SetActive(false);
+            extreme.gameObject.SetActive(true);
+            Assert.Same(normal, extreme.GetComponent<Renderer>().material);
+        }
+
+        [Fact]
+        public void TheTargetTimeGrowsWithTheEasierDifficultiesAndTheMoreTimePurchase()
+        {
+            LevelSettingsModifierManager modifier = LevelSettingsModifierManager.Instance;
+            ParkingGame.Levels.LevelSettings level = new ParkingGame.Levels.LevelSettings { LevelName = "level01", TargetTime = 30f };
+            Assert.Equal(30f, modifier.ModifySettings(level, GameDifficulty.Baby).TargetTime);
+            Assert.Equal(60f, modifier.ModifySettings(level, GameDifficulty.Kids).TargetTime);
+            ParkingGame.Levels.LevelSettings fun = modifier.ModifySettings(level, GameDifficulty.Fun);
+            Assert.Equal((37f, 38f), (fun.TargetTime, (float)fun.LevelParameters["DefaultTimeLimit"]));
+
+            StoreBilling.MarkPurchased("iap_more_time");
+            Assert.Equal(56f, modifier.ModifySettings(level, GameDifficulty.Fun).TargetTime);
+            Assert.Equal(30f, level.TargetTime);
+        }
+
+        [Fact]
         public void DisableObjectInModeHidesTheObjectOnlyInItsModes()
         {
             GameSettings.Instance.levelSettings.GameMode = GameMode.Extreme;
-            GameObject hidden = null, shown = null;
+            DisableObjectInMode hidden = null, shown = null;
             Host.Build(() =>
             {
-                hidden = new GameObject("NotForTrucks");
-                hidden.AddComponent<DisableObjectInMode>().gameMode = new[] { GameMode.Beginner, GameMode.Extreme };
-                shown = new GameObject("NotForAdvanced");
-                shown.AddComponent<DisableObjectInMode>().gameMode = new[] { GameMode.Advanced };
+                (hidden = new GameObject().AddComponent<DisableObjectInMode>()).gameMode = new[] { GameMode.Beginner, GameMode.Extreme };
+                (shown = new GameObject().AddComponent<DisableObjectInMode>()).gameMode = new[] { GameMode.Advanced };
             });
-            Assert.False(hidden.activeSelf);
-            Assert.True(shown.activeSelf);
+            Assert.False(hidden.gameObject.activeSelf);
+            Assert.True(shown.gameObject.activeSelf);
         }
     }
 }

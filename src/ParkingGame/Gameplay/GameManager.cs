@@ -357,7 +357,10 @@ namespace ParkingGame.Gameplay
             Score = null;
             GameResult = GameResult.Success;
             NextUnlocked = false;
-            timeLimit = BestTime * GameConfigDataManager.Instance.Config.TimeSettings.TimeLimitMultiplier;
+            // The time to beat as the difficulty and the more-time purchase set it.
+            ParkingGame.Levels.LevelSettings levelSettings = new ParkingGame.Levels.LevelSettings { LevelName = GameSettings.Instance.loadedLevelSettings.LevelName, TargetTime = BestTime };
+            levelSettings = LevelSettingsModifierManager.Instance.ModifySettings(levelSettings, GameSettings.Instance.loadedLevelSettings.GameDifficulty);
+            timeLimit = levelSettings.TargetTime * GameConfigDataManager.Instance.Config.TimeSettings.TimeLimitMultiplier;
 
             vehiclePlaced = false;
             placedTrailers.Clear();
