@@ -67,7 +67,7 @@ namespace Game.Tests
             return LoadGame(mode, level, difficulty, () => { });
         }
 
-        private static GameManager LoadGame(GameMode mode, string level, GameDifficulty difficulty, System.Action buildMore)
+        internal static GameManager LoadGame(GameMode mode, string level, GameDifficulty difficulty, System.Action buildMore)
         {
             BootToMenu();
             AddVehiclePrefabs();
@@ -350,7 +350,7 @@ namespace Game.Tests
                 config.EndGameAtCrash = false;
                 config.TimeSettings.TimeLimitMultiplier = 0.1f;
                 config.TimeSettings.TimeoutBehaviour = TimeoutBehaviour.Continue;
-                GameManager game = LoadGame(GameMode.Beginner, "level01", GameDifficulty.Kids,
+                GameManager game = LoadGame(GameMode.Beginner, "level01", GameDifficulty.Baby,
                     () => new GameObject("PointsManager", typeof(PointsManager)));
 
                 // One second sliding sideways at 5 m/s.

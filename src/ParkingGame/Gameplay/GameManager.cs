@@ -4,8 +4,10 @@ using System.Collections.Generic;
 using ParkingGame.GameConfiguration;
 using ParkingGame.Levels;
 using ParkingGame.Scoring;
+using ParkingGame.VehicleSettings;
 using Settings;
 using UnityEngine;
+using LevelSettings = Settings.LevelSettings;
 
 namespace ParkingGame.Gameplay
 {
@@ -214,6 +216,7 @@ namespace ParkingGame.Gameplay
 
             BuildLevel(levelData.Elements);
             SpawnVehicle(settings.VehicleType);
+            VehicleSettingsManager.Instance.LoadVehicleSettings(settings.GameDifficulty, settings.VehicleType);
             ResetRun();
 
             IsLevelLoaded = true;
@@ -354,7 +357,10 @@ namespace ParkingGame.Gameplay
             Score = null;
             GameResult = GameResult.Success;
             NextUnlocked = false;
-            timeLimit = BestTime * GameConfigDataManager.Instance.Config.TimeSettings.TimeLimitMultiplier;
+            // The time to beat as the difficulty and the more-time purchase set it.
+            ParkingGame.Levels.LevelSettings levelSettings = new ParkingGame.Levels.LevelSettings { LevelName = GameSettings.Instance.loadedLevelSettings.LevelName, TargetTime = BestTime };
+            levelSettings = LevelSettingsModifierManager.Instance.ModifySettings(levelSettings, GameSettings.Instance.loadedLevelSettings.GameDifficulty);
+            timeLimit = levelSettings.TargetTime * GameConfigDataManager.Instance.Config.TimeSettings.TimeLimitMultiplier;
 
             vehiclePlaced = false;
             placedTrailers.Clear();
@@ -538,6 +544,8 @@ namespace ParkingGame.Gameplay
             {
                 case ScoringMode.Drift:
                     return new DriftLevelScore();
+                case ScoringMode.Comfort:
+                    return new ComfortScore();
                 default:
                     return new LevelScore();
             }
