@@ -9,6 +9,8 @@ public class CarController : MonoBehaviour
     public float steering;
     /// <summary>0 (off) to 1 (full).</summary>
     public float brake;
+    /// <summary>Whether the car drives in reverse.</summary>
+    public bool reverse;
 }
 
 /// <summary>Engine and gearbox. Gears are numbered with the reverse gears below neutral.</summary>

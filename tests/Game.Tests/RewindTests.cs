@@ -7,41 +7,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class PositionRecord : IFrameRecord
-    {
-        public float FrameTime { get; set; }
-        public Vector3 position;
-    }
-
-    /// <summary>
-    /// A car's recorder that keeps its position only (the UnityCar recorder waits for the car
-    /// controls).
-    /// </summary>
-    public class PositionRecorder : IntervalFrameRecorder<PositionRecord>
-    {
-        private PositionRecord[] records;
-
-        public override IObjectState ObjectState { get { return null; } }
-        public override PositionRecord[] Records { get { return records; } }
-
-        public override void InitObject(float bufferLengthSeconds)
-        {
-            base.InitObject(bufferLengthSeconds);
-            records = Enumerable.Range(0, Mathf.CeilToInt(bufferLengthSeconds / recordInterval)).Select(i => new PositionRecord { FrameTime = -1 }).ToArray();
-        }
-
-        protected override void SetRecordValue(float time, ref PositionRecord record)
-        {
-            record.FrameTime = time;
-            record.position = transform.position;
-        }
-
-        protected override void SetObjectState(PositionRecord record, PositionRecord recordNext, float interpolationProgress)
-        {
-            transform.position = recordNext == null ? record.position : Vector3.Lerp(record.position, recordNext.position, interpolationProgress);
-        }
-    }
-
     public class RewindTests : HostTest
     {
         private static readonly Vector3 sliderPosition = new Vector3(1000f, 0f, 0f);
@@ -64,13 +29,27 @@ namespace Game.Tests
             {
                 car.AddComponent<Rigidbody>();
                 car.AddComponent<Car>();
-                car.AddComponent<PositionRecorder>();
+                car.AddComponent<Drivetrain>().gear = 2;
+                car.AddComponent<TouchScreenCarController>();
+                car.AddComponent<Axles>().allWheels = new[] { -1f, 1f }.Select(side =>
+                {
+                    GameObject wheel = new GameObject("Wheel", typeof(Wheel));
+                    wheel.transform.SetParent(car.transform, false);
+                    wheel.GetComponent<Wheel>().model = new GameObject("Model");
+                    wheel.GetComponent<Wheel>().model.transform.SetParent(wheel.transform, false);
+                    wheel.transform.localPosition = new Vector3(side, 0.4f, 1.5f);
+                    return wheel.GetComponent<Wheel>();
+                }).ToArray();
+                car.AddComponent<UnityCarStateRecorder>();
             };
             Host.Scenes["game"] = () =>
             {
                 new GameObject("GameManager", typeof(GameManager));
                 new GameObject("GameStateRecorder", typeof(GameStateRecorder));
                 new GameObject("Loading", typeof(MenuWindow));
+                GameObject steeringSetup = new GameObject("ButtonsSetup");
+                new GameObject("GearStick", typeof(BoxCollider), typeof(ObserverCollider), typeof(Button), typeof(GearStick)).transform.SetParent(steeringSetup.transform, false);
+                new GameObject("SteeringOptions").AddComponent<SteeringOptionsManager>().steeringSetups = new[] { steeringSetup };
                 GameObject guiCamera = new GameObject("GuiCamera", typeof(Camera), typeof(DragObserver));
                 guiCamera.GetComponent<Camera>().orthographic = true;
                 guiCamera.transform.position = sliderPosition - new Vector3(0f, 0f, 10f);
@@ -117,7 +96,10 @@ namespace Game.Tests
             DragSlider slider = Object.FindObjectOfType<DragSlider>();
             System.Func<float, float> forward = t => 1f + 10f * t;
 
-            Drive(game, 100, forward);
+            Drivetrain drivetrain = game.Vehicle.GetComponent<Drivetrain>();
+            Drive(game, 75, forward);
+            drivetrain.gear = 3;
+            Drive(game, 25, forward);
             Assert.Equal(GameState.Playing, game.GameState);
             Assert.InRange(recorder.recordingEndTime, 1.95f, 2.05f);
             float end = recorder.recordingEndTime;
@@ -129,14 +111,19 @@ namespace Game.Tests
             Assert.Equal(1f, slider.Value);
             Assert.Equal(present, game.Vehicle.transform.position);
 
-            // The middle of the slider is the middle of the recording.
+            // A quarter of the slider is a quarter of the recording: the position is interpolated
+            // between the records, the gear is the one it had then.
             Slide(0.25f);
             Assert.Equal(0.25f, slider.Value, 2);
             float rewindTime = end * slider.Value;
             Assert.Equal(forward(rewindTime), game.Vehicle.transform.position.x, 3);
+            Assert.Equal(2, drivetrain.gear);
+            Slide(0.9f);
+            Assert.Equal(3, drivetrain.gear);
             Slide(0.5f);
             rewindTime = end * slider.Value;
             Assert.Equal(forward(rewindTime), game.Vehicle.transform.position.x, 3);
+            Assert.Equal(2, drivetrain.gear);
 
             // Play resumes from there, the car now going back: what followed is recorded anew.
             recorder.StopRewind();
@@ -152,6 +139,7 @@ namespace Game.Tests
             {
                 Slide(value);
                 Assert.Equal(back(recorder.recordingEndTime * slider.Value), game.Vehicle.transform.position.x, 2);
+                Assert.Equal(2, drivetrain.gear);
             }
             Assert.Empty(Host.Exceptions);
         }
@@ -162,7 +150,7 @@ namespace Game.Tests
             Host.DeviceModel = "iPhone4";
             GameManager game = LoadRecordedGame();
             GameStateRecorder recorder = GameStateRecorder.Instance;
-            PositionRecorder carRecorder = game.Vehicle.GetComponent<PositionRecorder>();
+            UnityCarStateRecorder carRecorder = game.Vehicle.GetComponent<UnityCarStateRecorder>();
             System.Func<float, float> forward = t => 1f + 10f * t;
 
             Drive(game, 750, forward);
@@ -197,6 +185,34 @@ namespace Game.Tests
             recorder.StartRewind();
             Assert.Equal(GameStateRecorder.RecorderState.Recording, recorder.State);
             Assert.Equal(0f, recorder.recordingEndTime);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheCrashVideoOfferRunsItsButtonOnlyOnceTheRewardedVideoIsWatched()
+        {
+            BootToMenu();
+            GameObject button = null;
+            Host.Build(() =>
+            {
+                foreach (string name in new[] { "CrashVideoAdMenu", "Rewind" })
+                    new GameObject(name, typeof(MenuWindow)).transform.SetParent(MenuManager.Instance.transform, false);
+                button = new GameObject("WatchVideo", typeof(BoxCollider), typeof(ObserverCollider), typeof(Button), typeof(WatchVideoAdCondition));
+                button.AddComponent<OpenMenuCommand>().menuName = "Rewind";
+            });
+            MenuManager.Instance.OpenMenu("CrashVideoAdMenu", false);
+            Assert.False(button.GetComponent<WatchVideoAdCondition>().IsFullfiled());
+
+            // No video is available: the offer stays and the button's command waits.
+            button.GetComponent<Button>().OnButtonDown();
+            button.GetComponent<Button>().OnButtonUp();
+            Host.Frames(20);
+            Assert.Equal("CrashVideoAdMenu", MenuManager.Instance.CurrentMenu.name);
+
+            // The SDK's reply that the video was watched closes the offer and runs the command.
+            UnityCallSDK.Instance.SDKCallU3D("52");
+            Host.Frames(20);
+            Assert.Equal("Rewind", MenuManager.Instance.CurrentMenu.name);
             Assert.Empty(Host.Exceptions);
         }
     }
