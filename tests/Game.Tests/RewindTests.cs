@@ -185,6 +185,16 @@ namespace Game.Tests
             recorder.StartRewind();
             Assert.Equal(GameStateRecorder.RecorderState.Recording, recorder.State);
             Assert.Equal(0f, recorder.recordingEndTime);
+
+            // A rewind started in the second after a crash takes the crash back: the run goes on.
+            Drive(game, 50, t => 1f + t);
+            game.Vehicle.SendMessage("OnCollisionEnter", new Collision(new GameObject("Wall", typeof(BoxCollider)).GetComponent<BoxCollider>(), new ContactPoint(Vector3.zero)));
+            Host.Frames(10);
+            recorder.StartRewind();
+            recorder.SetTime(0.5f);
+            recorder.StopRewind();
+            Host.Frames(100);
+            Assert.Equal(GameState.Playing, game.GameState);
             Assert.Empty(Host.Exceptions);
         }
 

@@ -141,13 +141,24 @@ namespace ParkingGame.Gameplay
 
         void Start()
         {
+            // A rewind takes the run back to before a crash, so the crash no longer ends it.
+            if (GameStateRecorder.Instance != null)
+                GameStateRecorder.Instance.StateChanged += HandleRecorderStateChanged;
             LoadLevel();
+        }
+
+        private void HandleRecorderStateChanged(GameStateRecorder.RecorderState state)
+        {
+            if (state == GameStateRecorder.RecorderState.Rewinding)
+                StopCrashHandling();
         }
 
         void OnDestroy()
         {
             if (Instance == this)
                 Instance = null;
+            if (GameStateRecorder.Instance != null)
+                GameStateRecorder.Instance.StateChanged -= HandleRecorderStateChanged;
             // Leaving the scene while paused must not stop the time of the next one.
             if (IsPaused)
                 Time.timeScale = 1f;
