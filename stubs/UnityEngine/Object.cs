@@ -139,6 +139,7 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
+            if (c is MonoBehaviour) Serialization.FillFields(c, 0);
             m_Components.Add(c);
             return c;
         }

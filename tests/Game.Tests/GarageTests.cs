@@ -232,7 +232,7 @@ namespace Game.Tests
             CarDynamics trailerDynamics = GameManager.Instance.Trailers[0].GetComponent<CarDynamics>();
 
             GarageUpgrades.LoadUpgradedUnityCarSettings(VehicleType.Truck);
-            Assert.Null(truckDynamics.setupData);
+            Assert.Empty(truckDynamics.setupData);
             Assert.True(GarageUpgrades.UpgradeVehicle(VehicleType.Truck));
             Assert.Equal(1, new GarageConfigDataManager().LoadGarageConfig().GetSerializableParameters(VehicleType.Truck).upgradeLevel);
             GarageUpgrades.LoadUpgradedUnityCarSettings(VehicleType.Truck);

@@ -12,7 +12,7 @@ namespace ParkingGame.Traffic
         public HandlesLock      handlesLock = HandlesLock.RecommendedPosition;
         public VehicleSpawningMode vehicleSpawningMode;
         public TrafficVehicleType  trafficVehicleType;
-        public CurveData              curveData = new CurveData();
+        public CurveData              curveData;
         public bool                   symetricCurve;
         public string                 elementGuid;
         public TrafficPoint           trafficPointNext;
