@@ -220,5 +220,26 @@ namespace Game.Tests
             go.transform.position = new Vector3(x, 0f, 0f);
             return go.GetComponent<InterfaceMovement.Button>();
         }
+
+        [Fact]
+        public void InTheGameSceneAMenuTakesTheControllerAndClosingItGivesItBackToTheDriving()
+        {
+            ParkingGame.Gameplay.GameManager game = GameplayTests.LoadGame(GameMode.Beginner, "level01", GameDifficulty.Baby, () =>
+            {
+                new GameObject("InControl", typeof(InControlManager));
+                manager = new GameObject("ButtonsHighlightManager").AddComponent<ButtonsHighlightManager>();
+                manager.defaultWindow = Window("PauseWindow", new ButtonComponent[1], new[] { ("Resume", 0f, 0f) });
+            });
+            AttachPad();
+            Host.Frames(2);
+
+            Assert.Equal(ParkingGame.Gameplay.GameState.WaitingForPlayer, game.GameState);
+            MenuManager.Instance.OpenMenu("PauseMenu", false);
+            MenuManager.Instance.CloseMenu("PauseMenu", false);
+            Assert.False(manager.IsHiglightSystemEnabled());
+            MenuManager.Instance.OpenMenu("PauseMenu", false);
+            Assert.True(manager.IsHiglightSystemEnabled());
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }
