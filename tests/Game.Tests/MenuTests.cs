@@ -352,5 +352,14 @@ namespace Game.Tests
             Assert.True(withRateMe.activeSelf);
             Assert.False(withoutRateMe.activeSelf);
         }
+
+        [Fact]
+        public void TheTwitterButtonAsksTheSocialServiceToFollow()
+        {
+            StartMenuScene(() => TouchButton(typeof(TwitterFollowCommand)));
+            int asked = PluginAgents.SocialAgent.FollowTwitterRequests;
+            Tap(center);
+            Assert.Equal(asked + 1, PluginAgents.SocialAgent.FollowTwitterRequests);
+        }
     }
 }
