@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 
 using AnimationContainers;
-using InputData;
 
 /// <summary>
 /// The results screen. It is shown on GameFinished and animates the times, then fail or success,

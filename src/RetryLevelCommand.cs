@@ -1,5 +1,5 @@
 using UnityEngine.UI;
-using PluginManager;
+using PluginManagement;
 
 public class RetryLevelCommand : ButtonCommand
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine.UI;
-using PluginManager;
+using PluginManagement;
 using PluginAgents;
 using Settings;
 

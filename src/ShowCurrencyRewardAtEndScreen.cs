@@ -1,6 +1,5 @@
 using ParkingGame.Gameplay;
 using System.Collections;
-using LtMesh;
 using System.Globalization;
 using UnityEngine;
 

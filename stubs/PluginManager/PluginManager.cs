@@ -54,8 +54,12 @@ public static class PluginManager
         return string.Empty;
     }
 
+    /// <summary>The leaderboard of the last world-rank request; the rank comes with the plug-in's reply.</summary>
+    public static string WorldRankLeaderboard { get; private set; }
+
     public static void GetWorldRank(string leaderboardId)
     {
+        WorldRankLeaderboard = leaderboardId;
     }
 
     public static void CheckThatAppsAreInstalled(string[] appIds)
@@ -78,6 +82,21 @@ public static class PluginManager
     public static void ShowAchievements()
     {
         Debug.Log("PluginManager: achievements " + achievements.Count);
+    }
+
+    /// <summary>The progress last reported for the achievement (its highest), 0 when none was.</summary>
+    public static float AchievementProgress(string achievementId)
+    {
+        float reached;
+        achievements.TryGetValue(achievementId, out reached);
+        return reached;
+    }
+
+    /// <summary>Forgets the reported achievements and the world-rank request.</summary>
+    public static void Clear()
+    {
+        achievements.Clear();
+        WorldRankLeaderboard = null;
     }
 
     /// <summary>A test's way to send the plug-in's replies.</summary>

@@ -28,6 +28,8 @@ namespace Game.Tests
             ForgetDestroyedSingletons();
             StoreBilling.Clear();
             PluginManagerUtil.RemoteParameters.Clear();
+            PluginManager.Clear();
+            PluginAgents.RemotePrefsAgent.DeleteAll();
             AndroidJavaClass.Calls.Clear();
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ScoreReloadHandler = null;
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ClearScoresCache();

@@ -1,23 +1,38 @@
 using System;
+using System.Collections.Generic;
 
 using UnityEngine;
+using ParkingGame.DataManagement;
 using ParkingGame.Gameplay;
 using ParkingGame.Levels;
 using ParkingGame.Scoring;
 using ParkingGame.Statistics;
-using ParkingGame.Vehicles.ScoreEffects;
 
 namespace ParkingGame.Achievements {
 	/// <summary>
 	/// Turns statistics into achievement progress and reports it through PluginManager; progress
 	/// values are percentages from 0 to 100.
 	/// </summary>
-	public class AchievementManager  {
+	public class AchievementManager : BinaryResourcesDataManager {
+        private readonly string achievementsPath = "Achievements/Achievements";
+        private List<Achievement> achievements = new List<Achievement>();
         
 		public AchievementManager() {
+            InitAchievements();
+            StatisticsManager.Instance.LevelStatsRegistered += HandleStatisticsManagerInstanceLevelStatsRegistered;
 		}
 
+        /// <summary>
+        /// Each entry of the achievements file names the achievement, its check (one of the check
+        /// functions below) and the check's parameter.
+        /// </summary>
         void InitAchievements() {
+            List<Dictionary<string, object>> entries = LoadData<List<Dictionary<string, object>>>(achievementsPath);
+            if (entries == null) return;
+            foreach (Dictionary<string, object> entry in entries) {
+                Achievement.CompletionCheck check = (Achievement.CompletionCheck)Delegate.CreateDelegate(typeof(Achievement.CompletionCheck), this, (string)entry["check"]);
+                achievements.Add(new Achievement((AchievementName)Enum.Parse(typeof(AchievementName), (string)entry["name"]), entry["parameter"], check));
+            }
         }
 
         //******************** CHECK FUNCTIONS *******************//
@@ -241,6 +256,9 @@ namespace ParkingGame.Achievements {
 		PluginManager.ReportAchievement(achievementID, percent);
 		}
         void HandleStatisticsManagerInstanceLevelStatsRegistered() {
+            foreach (Achievement achievement in achievements) {
+                achievement.completionCheck(achievement, StatisticsManager.Instance.Data);
+            }
         }
 	}
 }

@@ -8,7 +8,8 @@ namespace ParkingGame.DataManagement
 {
     /// <summary>
     /// Loads data shipped with the game from a Resources file. Free-form values keep their types:
-    /// a whole number is an int, a number with a fraction a float, text a string.
+    /// a whole number is an int, a number with a fraction a float, text a string, a list of whole
+    /// numbers an int array.
     /// </summary>
     public class BinaryResourcesDataManager
     {
@@ -48,6 +49,12 @@ namespace ParkingGame.DataManagement
                         if (reader.TryGetInt32(out whole))
                             return whole;
                         return reader.GetSingle();
+                    case JsonTokenType.StartArray:
+                        // A list of whole numbers is an int array.
+                        List<object> items = JsonSerializer.Deserialize<List<object>>(ref reader, options);
+                        if (items.TrueForAll(item => item is int))
+                            return items.ConvertAll(item => (int)item).ToArray();
+                        return items.ToArray();
                     default:
                         return JsonSerializer.Deserialize<Dictionary<string, object>>(ref reader, options);
                 }
