@@ -79,8 +79,12 @@ public static class PluginManager
         return achievements.TryGetValue(achievementId, out reached) && reached >= 100f;
     }
 
+    /// <summary>How many times the game asked to show the achievement list.</summary>
+    public static int AchievementsShown { get; private set; }
+
     public static void ShowAchievements()
     {
+        AchievementsShown++;
         Debug.Log("PluginManager: achievements " + achievements.Count);
     }
 
@@ -96,6 +100,7 @@ public static class PluginManager
     public static void Clear()
     {
         achievements.Clear();
+        AchievementsShown = 0;
         WorldRankLeaderboard = null;
     }
 

@@ -212,5 +212,48 @@ namespace Game.Tests
             Press(retryWithModeMenu);
             Assert.Equal(3, restarts);
         }
+
+        [Fact]
+        public void ReversingAndHitsGoToTheVehiclesStatsThatTheNextSessionKeeps()
+        {
+            GameManager game = LoadGame(GameMode.Beginner, "level01");
+            Vehicle car = game.Vehicle;
+            foreach (float z in new[] { 1f, 5f, 2f })
+            {
+                car.transform.position = new Vector3(0f, 0f, z);
+                Host.Frames(2);
+            }
+            car.SendMessage("OnCollisionEnter", new Collision(New("Wall", typeof(BoxCollider)).GetComponent<BoxCollider>(), new ContactPoint(Vector3.zero)));
+            car.transform.position = new Vector3(0f, 0f, 3f);
+            Assert.True(Host.RunUntil(() => game.GameState == GameState.EndGameScreen, 100));
+
+            // 4 m forwards, 3 m in reverse, the hit, then 1 m: clean since the hit.
+            StatisticsData.CarStats carStats = StatisticsManager.Instance.Data.currentCarStats;
+            Assert.Equal((5f, 3f, 1f), (carStats.Distance, carStats.DistanceReverse, carStats.DistanceClean));
+            Assert.Equal(1f, PluginManager.AchievementProgress("Achievement20"));
+
+            Host.Reset();
+            BootToMenu();
+            StatisticsData stats = StatisticsManager.Instance.Data;
+            Assert.Equal(5f, stats.carStats[VehicleType.Default].Distance);
+            Assert.Equal((1, 1, 1), (stats.GameStatTotal.Collisions, stats.maxConsecutiveHits, stats.LevelHistory.Count));
+            Assert.Equal(1, stats.levelStats["Beginner/Kids/Default/level01"].FailsCount);
+        }
+
+        [Fact]
+        public void TheAchievementButtonsShowTheListAndReportThroughThePlugIn()
+        {
+            BootToMenu();
+            Button open = null, register = null;
+            Host.Build(() =>
+            {
+                open = TouchButton("Open", New("Panel"), typeof(ParkingGame.Achievements.OpenAchievementsCommand));
+                register = TouchButton("Register", New("Panel"), typeof(ParkingGame.Achievements.RegisterAchievementCommand));
+            });
+            Press(open);
+            Press(register);
+            Assert.Equal(1, PluginManager.AchievementsShown);
+            Assert.True(PluginManager.IsAchievementReached("Achievement01"));
+        }
     }
 }
