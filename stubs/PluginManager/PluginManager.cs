@@ -54,6 +54,12 @@ public static class PluginManager
         return string.Empty;
     }
 
+    /// <summary>Whether the config leaves the in-app locked; it unlocks none.</summary>
+    public static bool IsInappLock(string key)
+    {
+        return true;
+    }
+
     /// <summary>The leaderboard of the last world-rank request; the rank comes with the plug-in's reply.</summary>
     public static string WorldRankLeaderboard { get; private set; }
 

@@ -171,5 +171,16 @@ namespace UnityEngine
         }
 
         public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
+
+        /// <summary>Turns the transform by angle degrees about axis, in its own space.</summary>
+        public void Rotate(Vector3 axis, float angle) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis); }
+
+        /// <summary>Turns the transform by angle degrees about axis through the world point point.</summary>
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
     }
 }

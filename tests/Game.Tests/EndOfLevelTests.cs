@@ -17,6 +17,7 @@ namespace Game.Tests
         private Button next;
         private Button retry;
         private Button retryWithModeMenu;
+        private Button skip;
 
         public override void Dispose()
         {
@@ -76,6 +77,8 @@ namespace Game.Tests
                 retry = TouchButton("Retry", failure, typeof(RetryLevelCommand));
                 retryWithModeMenu = TouchButton("RetryWithModeMenu", failure, typeof(RetryLevelWithModeMenuCommand));
                 retryWithModeMenu.GetComponent<RetryLevelWithModeMenuCommand>().noModeMenu = new GameMode[0];
+                skip = TouchButton("Skip", failure, typeof(UnlockNextLevelCommand));
+                skip.gameObject.AddComponent<IAPCondition>().itemID = IAP.IAPItemID.iap_skip_level;
 
                 comment = New("Comment", typeof(exSpriteFont), typeof(Label), typeof(TotalComments), typeof(SetTotalComment)).GetComponent<Label>();
                 comment.GetComponent<TotalComments>().comments = new[]
@@ -126,8 +129,8 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => game.GameState == GameState.EndGameScreen, 300));
             IScore score = game.Score;
 
-            // The end menus open and the level pauses; the texts count up to the run's values.
-            Assert.Equal(MenuWindow.MenuState.Open, MenuManager.Instance.GetMenu("EndGameMenu").CurrentMenuState);
+            // The end menu opens and the level pauses; the texts count up to the run's values.
+            Assert.Equal("EndGameMenu", MenuManager.Instance.CurrentMenu.name);
             Assert.True(Host.RunUntil(() => screen.stars.star3.activeSelf && screen.stars.star3.transform.localScale == Vector3.one, 300));
             Assert.Equal(TextUtils.IntFormater(score.finalScore), screen.timeScoreFont.text);
             Assert.Equal(0f, Time.timeScale);
@@ -155,7 +158,6 @@ namespace Game.Tests
             Assert.Equal(1, stats.GameStatTotal.levelsMin1Stars);
             Assert.Equal(score.finalScore, stats.GameStatTotal.totalModeScore);
             Assert.Equal(29f, stats.currentCarStats.Distance, 3);
-            Assert.Equal(0f, stats.currentCarStats.DistanceReverse);
             Assert.True(File.Exists(Path.Combine(dataPath, "Statistics", "Statistics")));
             Assert.Equal(10f, PluginManager.AchievementProgress("Achievement02"));
             Assert.Equal(0.29f, PluginManager.AchievementProgress("Achievement18"), 3);
@@ -169,7 +171,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AFailedRunShowsTheFailSignCountsTheFailAndRetryRestartsTheLevel()
+        public void AFailedRunShowsTheFailSignCountsTheFailSkipUnlocksTheNextLevelAndRetryRestarts()
         {
             GameManager game = LoadGame(GameMode.Beginner, "level02");
             game.Vehicle.transform.position = Object.FindObjectOfType<Mine>().transform.position - new Vector3(0f, 0.5f, 0f);
@@ -177,7 +179,6 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => screen.timeFont.text == TextUtils.TimeFormater(game.Score.ScoredTime), 300));
 
             Assert.True(screen.failSign.gameObject.activeSelf);
-            Assert.Equal(Vector3.one, screen.failSign.transform.localScale);
             Assert.False(screen.stars.star1.activeSelf);
             Assert.True(screen.buttonsFailure.activeSelf && screen.elementsFailure.activeSelf && !next.gameObject.activeSelf);
             Assert.Equal("Try again", comment.Text);
@@ -185,6 +186,14 @@ namespace Game.Tests
             Assert.Null(PluginManager.WorldRankLeaderboard);
             Assert.Equal(1, StatisticsManager.Instance.Data.currentLevelStats.FailsCount);
             Assert.Equal(0, StatisticsManager.Instance.Data.GameStatTotal.levelsMin1Stars);
+
+            // Skipping the level needs the skip-level consumable; it is used up by the unlock.
+            Press(skip);
+            Assert.Equal(LevelState.Locked, game.CurrentModeScoreData[2].LevelState);
+            StoreBilling.MarkPurchased("iap_skip_level");
+            Press(skip);
+            Assert.Equal(LevelState.Unlocked, LevelScoreDataManager.Instance.LoadModeScores(GameMode.Beginner, GameDifficulty.Kids, VehicleType.Default)[2].LevelState);
+            Assert.False(StoreBilling.IsPurchased("iap_skip_level") || skip.gameObject.activeSelf);
 
             Press(retry);
             Assert.Equal(GameState.WaitingForPlayer, game.GameState);

@@ -31,8 +31,10 @@ namespace Game.Tests
             PluginManager.Clear();
             PluginAgents.RemotePrefsAgent.DeleteAll();
             AndroidJavaClass.Calls.Clear();
+            PluginAgents.RemotePrefsAgent.DeleteAll();
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ScoreReloadHandler = null;
             ParkingGame.Scoring.LevelScoreDataManager.Instance.ClearScoresCache();
+            Garage.GarageConfigDataManager.Instance.LoadGarageConfig();
             About.isOpen = false;
         }
 
