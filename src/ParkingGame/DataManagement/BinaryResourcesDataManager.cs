@@ -9,7 +9,7 @@ namespace ParkingGame.DataManagement
     /// <summary>
     /// Loads data shipped with the game from a Resources file. Free-form values keep their types:
     /// a whole number is an int, a number with a fraction a float, text a string, a list of number
-    /// lists a float[][], another list an object[].
+    /// lists a float[][], a list of whole numbers an int[], another list an object[].
     /// </summary>
     public class BinaryResourcesDataManager
     {
@@ -54,6 +54,9 @@ namespace ParkingGame.DataManagement
                         // A list of number lists (a curve's points) is a float[][].
                         if (items.Count > 0 && items.TrueForAll(item => item is Array))
                             return items.ConvertAll(item => ToFloats((Array)item)).ToArray();
+                        // A list of whole numbers is an int array.
+                        if (items.Count > 0 && items.TrueForAll(item => item is int))
+                            return items.ConvertAll(item => (int)item).ToArray();
                         return items.ToArray();
                     default:
                         return JsonSerializer.Deserialize<Dictionary<string, object>>(ref reader, options);
