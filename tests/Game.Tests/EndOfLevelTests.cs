@@ -264,5 +264,45 @@ namespace Game.Tests
             Assert.Equal(1, PluginManager.AchievementsShown);
             Assert.True(PluginManager.IsAchievementReached("Achievement01"));
         }
+
+        [Fact]
+        public void TheEndAnimationSlowsTimeAndFliesTheCameraRoundTheCarBeforeTheRunIsScored()
+        {
+            ParkingGame.Cameras.CarCameras carCamera = null;
+            GameManager game = GameplayTests.LoadGame(GameMode.Beginner, "level01", GameDifficulty.Kids, () =>
+            {
+                carCamera = New("CarCamera", typeof(Camera), typeof(ParkingGame.Cameras.CarCameras)).GetComponent<ParkingGame.Cameras.CarCameras>();
+                New("CameraSettingsManager", typeof(ParkingGame.Cameras.CameraSettingsManager));
+                New("EndGameAnimation", typeof(BoxCollider), typeof(ObserverCollider), typeof(EndGameAnimation));
+            });
+            bool finished = false;
+            game.GameFinished += () => finished = true;
+            game.Vehicle.transform.position = new Vector3(0f, 0f, 30f);
+            Assert.True(Host.RunUntil(() => game.GameState == GameState.EndGameScreen, 300));
+            float yaw = carCamera.yawAngle, distance = carCamera.distance;
+
+            // For 1.5 s of real time the camera turns away and game time runs at a fifth.
+            Host.Frames(30);
+            Assert.False(finished);
+            Assert.Null(game.Score);
+            Assert.Equal(0.2f, Time.timeScale, 3);
+            Assert.True(carCamera.yawAngle > yaw && carCamera.distance > distance);
+            Assert.True(Host.RunUntil(() => finished, 60));
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(GameResult.Success, game.GameResult);
+            Assert.NotNull(game.Score);
+
+            // A key ends it at once.
+            game.RestartLevel();
+            finished = false;
+            game.Vehicle.transform.position = new Vector3(0f, 0f, 1f);
+            Host.Frames(2);
+            game.Vehicle.transform.position = new Vector3(0f, 0f, 30f);
+            Assert.True(Host.RunUntil(() => game.GameState == GameState.EndGameScreen, 300));
+            Host.PressKey(KeyCode.Space);
+            Host.Frames(3);
+            Assert.True(finished);
+            Assert.Empty(Host.Exceptions);
+        }
     }
 }

@@ -529,7 +529,8 @@ namespace ParkingGame.Gameplay
         }
 
         /// <summary>
-        /// Ends the run with the given result: the vehicle stops, the run is scored and the best kept.
+        /// Ends the run with the given result: the vehicle stops and the scene's EndGameAnimation
+        /// plays; when it is over (at once without one) the run is scored and the best kept.
         /// </summary>
         public void PlayEndGameAnimation(GameResult result = GameResult.Success)
         {
@@ -540,14 +541,35 @@ namespace ParkingGame.Gameplay
             GameResult = result;
             if (Vehicle != null)
                 Vehicle.StopEngine();
+            SetGameState(GameState.EndGameScreen);
+
+            endGameAnimation = FindObjectOfType<EndGameAnimation>();
+            if (endGameAnimation != null)
+            {
+                endGameAnimation.AnimationFinished += FinishGame;
+                endGameAnimation.Play();
+            }
+            else
+            {
+                FinishGame();
+            }
+        }
+
+        private void FinishGame()
+        {
+            if (endGameAnimation != null)
+                endGameAnimation.AnimationFinished -= FinishGame;
+            if (gameState != GameState.EndGameScreen)
+                return;
 
             Score = CreateScore();
             Score.CalculatePoints();
             SaveScore();
 
-            SetGameState(GameState.EndGameScreen);
             OnGameFinished();
         }
+
+        private EndGameAnimation endGameAnimation;
 
         private IScore CreateScore()
         {
