@@ -1,6 +1,6 @@
 // Stand-in for the rewarded-video ads SDK: it holds the menus registered for a video offer and the
 // player's video credit. No video is ever available and it never calls back by itself, so the
-// reward paths stay shut until a test sends the SDK's reply.
+// reward paths stay shut.
 using System;
 using System.Collections.Generic;
 
@@ -38,24 +38,9 @@ public static class VideoAdRequest
         menus.Remove(menuName);
     }
 
-    public static bool IsMenuRegistered(string menuName)
-    {
-        return menus.ContainsKey(menuName);
-    }
-
     public static void UseVideoAdCredit()
     {
         if (VideoAdCredit > 0)
             VideoAdCredit--;
     }
-
-    /// <summary>A test's way to send the SDK's replies: a watched video also earns a credit.</summary>
-    public static void SendVideoAdCycleCompleted(VideoAdVariant variant)
-    {
-        VideoAdCredit++;
-        if (VideoAdCycleCompleted != null) VideoAdCycleCompleted(variant);
-    }
-
-    public static void SendVideoAdCycleCanceled(VideoAdVariant variant) { if (VideoAdCycleCanceled != null) VideoAdCycleCanceled(variant); }
-    public static void SendVideoAdCycleFailed(VideoAdVariant variant) { if (VideoAdCycleFailed != null) VideoAdCycleFailed(variant); }
 }

@@ -112,11 +112,7 @@ public static class PluginManager
 
     /// <summary>A test's way to send the plug-in's replies.</summary>
     public static void SendRateThisAppWasOpen() { if (RateThisAppWasOpenEvent != null) RateThisAppWasOpenEvent(); }
-    public static void SendRateThisAppSuccess() { if (RateThisAppSuccessEvent != null) RateThisAppSuccessEvent(); }
     public static void SendRateThisAppFail() { if (RateThisAppFailEvent != null) RateThisAppFailEvent(); }
-    public static void SendPluginManagerIsReady() { if (PluginManagerIsReadyEvent != null) PluginManagerIsReadyEvent(); }
     public static void SendRefreshConfigSuccess() { if (RefreshConfigSuccessEvent != null) RefreshConfigSuccessEvent(); }
     public static void SendGetWorldRankSucesfull(string rank) { if (GetWorldRankSucesfullEvent != null) GetWorldRankSucesfullEvent(rank); }
-    public static void SendGetWorldRankFail() { if (GetWorldRankFailEvent != null) GetWorldRankFailEvent(); }
-    public static void SendCheckAppsInstalled(string[] installed) { if (CheckAppsInstalledEvent != null) CheckAppsInstalledEvent(installed); }
 }
