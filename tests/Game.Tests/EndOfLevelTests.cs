@@ -171,6 +171,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NextAfterAModesLastLevelGoesToTheNextModeAndTheLastModesLastLevelOpensTheCongratulations()
+        {
+            GameManager game = LoadGame(GameMode.Beginner, "level03");
+            game.Vehicle.transform.position = new Vector3(0f, 0f, 50f);
+            Assert.True(Host.RunUntil(() => game.GameState == GameState.EndGameScreen, 300));
+            Assert.Equal(MenuWindow.MenuState.Closed, MenuManager.Instance.GetMenu("CongratulationsMenu").CurrentMenuState);
+            Press(next);
+            Assert.True(Host.RunUntil(() => game.IsLevelLoaded && GameSettings.Instance.loadedLevelSettings.GameMode == GameMode.Advanced, 100));
+            Assert.Equal("level01", GameSettings.Instance.loadedLevelSettings.LevelName);
+
+            Host.Prefabs["Vehicles/Truck"] = Host.Prefabs["Vehicles/Default"];
+            GameSettings.Instance.levelSettings.GameMode = GameMode.Extreme;
+            GameSettings.Instance.levelSettings.LevelName = "level02";
+            UnitySceneManager.LoadUnityScene(UnitySceneManager.GameSceneName);
+            Assert.True(Host.RunUntil(() => GameManager.Instance != null && GameManager.Instance.IsLevelLoaded && GameSettings.Instance.loadedLevelSettings.GameMode == GameMode.Extreme, 100));
+            game = GameManager.Instance;
+            game.Vehicle.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            game.Vehicle.transform.position = new Vector3(27.2f, 0f, 70f);
+            Assert.True(Host.RunUntil(() => game.GameState == GameState.EndGameScreen, 400));
+            Assert.Equal("CongratulationsMenu", MenuManager.Instance.CurrentMenu.name);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void AFailedRunShowsTheFailSignCountsTheFailSkipUnlocksTheNextLevelAndRetryRestarts()
         {
             GameManager game = LoadGame(GameMode.Beginner, "level02");

@@ -127,7 +127,6 @@ namespace Game.Tests
             Assert.Equal(3, saved[0].StarCount);
             // The mode unlocks two levels ahead.
             Assert.Equal(LevelState.Unlocked, saved[2].LevelState);
-            Assert.Equal(LevelState.Locked, saved[3].LevelState);
             Assert.True(game.NextUnlocked);
 
             // The reward for a watched video doubles the run's score.
@@ -259,10 +258,10 @@ namespace Game.Tests
 
             GameMode mode = GameMode.Beginner;
             Assert.Equal("level03", game.GetNextLevelName(ref mode, 1));
-            Assert.Equal("level01", game.GetNextLevelName(ref mode, 3));
+            Assert.Equal("level01", game.GetNextLevelName(ref mode, 2));
             Assert.Equal(GameMode.Advanced, mode);
             mode = GameMode.Extreme;
-            Assert.Equal(string.Empty, game.GetNextLevelName(ref mode, 3));
+            Assert.Equal(string.Empty, game.GetNextLevelName(ref mode, 1));
             Assert.Equal(GameMode.Extreme, mode);
         }
 

@@ -120,7 +120,7 @@ namespace Game.Tests
             Assert.Equal(GameMode.Beginner, GameSettings.Instance.levelSettings.GameMode);
             Assert.Equal("初级", modeName.Text);
             Assert.Contains("com.obritra.sdk.U3dPlugin.getGameProgress(Scene_Stage_PTCS,,,,)", AndroidJavaClass.Calls);
-            Assert.Equal(new[] { "level01", "level02", "level03", "level04" }, Entries(menuList).Select(e => e.LevelName));
+            Assert.Equal(new[] { "level01", "level02", "level03" }, Entries(menuList).Select(e => e.LevelName));
 
             MenuManager.Instance.OpenMenu("BackgroundMenu", false);
             Press(Entries(menuList)[1]);
@@ -191,13 +191,13 @@ namespace Game.Tests
 
             BootToMissionList(GameMode.Beginner);
             MissionButton[] entries = Entries(menuList);
-            Assert.Equal(new[] { LevelState.Unlocked, LevelState.Unlocked, LevelState.Locked, LevelState.Locked }, entries.Select(e => e.State));
-            Assert.Equal(new[] { false, false, true, true }, entries.Select(e => e.lockIcon.activeSelf));
+            Assert.Equal(new[] { LevelState.Unlocked, LevelState.Unlocked, LevelState.Locked }, entries.Select(e => e.State));
+            Assert.Equal(new[] { false, false, true }, entries.Select(e => e.lockIcon.activeSelf));
             Assert.Equal((1234, 2, 12.5f), (entries[0].Score, entries[0].StarCount, entries[0].Time));
-            Assert.Equal(Enumerable.Range(1, 4).Select(i => "Easy parking " + i), entries.Select(e => e.Description));
-            Assert.Equal(new[] { 50f, 100f, 150f, 200f }, entries.Select(e => e.Distance));
+            Assert.Equal(Enumerable.Range(1, 3).Select(i => "Easy parking " + i), entries.Select(e => e.Description));
+            Assert.Equal(new[] { 50f, 100f, 150f }, entries.Select(e => e.Distance));
             // Each star takes a quarter of the reward; three stars leave none.
-            Assert.Equal(new[] { 50, 0, 300, 400 }, entries.Select(e => e.Reward));
+            Assert.Equal(new[] { 50, 0, 300 }, entries.Select(e => e.Reward));
             Assert.Equal("50", entries[0].rewardLabel.Text);
 
             // The truck is second in the vehicle order: the second entry is at the list's centre.

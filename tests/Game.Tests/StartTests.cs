@@ -74,7 +74,7 @@ namespace Game.Tests
             LevelScoreDataManager scores = LevelScoreDataManager.Instance;
 
             List<LevelScoreData> beginner = scores.LoadModeScores(GameMode.Beginner, GameDifficulty.Baby, VehicleType.Default);
-            Assert.Equal(new[] { LevelState.Unlocked, LevelState.Unlocked, LevelState.Locked, LevelState.Locked }, beginner.Select(s => s.LevelState));
+            Assert.Equal(new[] { LevelState.Unlocked, LevelState.Unlocked, LevelState.Locked }, beginner.Select(s => s.LevelState));
             Assert.Equal(LevelState.Unlocked, scores.LoadModeScores(GameMode.Beginner, GameDifficulty.Baby, VehicleType.Truck)[1].LevelState);
             Assert.True(File.Exists(Path.Combine(dataPath, "Scores", "Beginner_Baby")));
 
@@ -88,7 +88,6 @@ namespace Game.Tests
             Assert.Equal(4200, reloaded[0].ScoreBest);
             Assert.Equal(2, reloaded[0].StarCount);
             Assert.Equal(LevelState.Unlocked, reloaded[2].LevelState);
-            Assert.Equal(LevelState.Locked, reloaded[3].LevelState);
             Assert.Equal(LevelState.Unlocked, scores.LoadModeScores(GameMode.Beginner, GameDifficulty.Baby, VehicleType.Bus)[2].LevelState);
             Assert.Equal(LevelState.Locked, scores.LoadModeScores(GameMode.Advanced, GameDifficulty.Baby, VehicleType.Default)[1].LevelState);
         }

@@ -247,7 +247,7 @@ namespace Game.Tests
             Host.Frame();
 
             StarDisplay[] panels = display.GetComponentsInChildren<StarDisplay>();
-            Assert.Equal(new[] { "EASY 1/12", "FUN 5/12" }, panels.Select(p => p.titleLabel.Text + " " + p.starCountLabel.Text).OrderBy(t => t));
+            Assert.Equal(new[] { "EASY 1/9", "FUN 5/9" }, panels.Select(p => p.titleLabel.Text + " " + p.starCountLabel.Text).OrderBy(t => t));
             StarDisplay funPanel = panels.Single(p => p.StarCount == 5), kidsPanel = panels.Single(p => p.StarCount == 1);
             Assert.Equal(1f, funPanel.Opacity);
             Assert.Equal(0f, kidsPanel.Opacity);
