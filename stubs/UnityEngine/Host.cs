@@ -379,9 +379,11 @@ namespace UnityEngine
                 Subtree(go, subtree);
                 foreach (GameObject g in subtree)
                     foreach (Component c in g.m_Components.ToArray()) DestroyComponent(c);
+                // Marked only after every OnDestroy: the components still reach each other in theirs.
                 foreach (GameObject g in subtree)
                 {
                     g.m_Destroyed = true;
+                    g.m_Components.ForEach(MarkDestroyed);
                     s_Objects.Remove(g);
                 }
                 Transform parent = go.transform.parent;
@@ -393,6 +395,7 @@ namespace UnityEngine
             {
                 if (component is Transform) { DestroyNow(component.gameObject); return; }
                 DestroyComponent(component);
+                MarkDestroyed(component);
                 component.gameObject.m_Components.Remove(component);
                 return;
             }
@@ -413,6 +416,10 @@ namespace UnityEngine
                 CancelInvokes(mb, null);
             }
             if (c.m_Awoken) Call(c, "OnDestroy");
+        }
+
+        private static void MarkDestroyed(Component c)
+        {
             c.m_Destroyed = true;
             if (c is Collider collider) s_Colliders.Remove(collider);
         }

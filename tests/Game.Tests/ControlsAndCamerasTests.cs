@@ -23,9 +23,9 @@ namespace Game.Tests
 
         public override void Dispose()
         {
-            Assert.Empty(Host.Exceptions);
             UnityEngine.SceneManagement.SceneManager.LoadScene("empty");
             Host.Frame();
+            Assert.Empty(Host.Exceptions);
             base.Dispose();
         }
 
