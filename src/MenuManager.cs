@@ -175,7 +175,10 @@ public class MenuManager : MonoBehaviour
             yield return null;
         }
         WindowsInCycle--;
-        if (menu == null)
+        // A later open or close of the window overtook this transition: that one decides.
+        MenuWindow.MenuState startState = endState == MenuWindow.MenuState.Open
+            ? MenuWindow.MenuState.Opening : MenuWindow.MenuState.Closing;
+        if (menu == null || menu.CurrentMenuState != startState)
         {
             yield break;
         }

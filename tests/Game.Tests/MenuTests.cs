@@ -129,6 +129,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMenuClosedDuringItsOpeningStaysClosedAndRaisesNoOpened()
+        {
+            StartMenuScene(() => { }, ("Shop", false));
+            List<string> opened = new List<string>();
+            MenuManager.Instance.MenuOpened += menu => opened.Add(menu.name);
+            MenuWindow shop = MenuManager.Instance.GetMenu("Shop");
+
+            MenuManager.Instance.OpenMenu("Shop");
+            MenuManager.Instance.CloseMenu("Shop", false);
+            Host.Frames(30);
+            Assert.Equal(MenuWindow.MenuState.Closed, shop.CurrentMenuState);
+
+            MenuManager.Instance.OpenMenu("Shop");
+            MenuManager.Instance.CloseMenu("Shop");
+            Host.Frames(30);
+            Assert.Equal(MenuWindow.MenuState.Closed, shop.CurrentMenuState);
+            Assert.Empty(opened);
+            Assert.Equal(0, MenuManager.Instance.WindowsInCycle);
+        }
+
+        [Fact]
         public void OpenMenuCommandCallsTheSdkOnlyWithTheDjsPreferenceSetToOne()
         {
             StartMenuScene(() => OpenMenuButton(TouchButton(), "PauseMenu"), ("PauseMenu", true));
