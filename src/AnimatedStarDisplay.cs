@@ -49,6 +49,11 @@ public class AnimatedStarDisplay : MonoBehaviour
 		}
 	}
 
+	void OnDestroy()
+	{
+		LevelScoreDataManager.Instance.ScoreReloadHandler -= InitStarLables;
+	}
+
     public void InitStarLables()
     {
         Dictionary<GameDifficulty, int> currentStarCounts = new Dictionary<GameDifficulty, int>();
@@ -72,11 +77,11 @@ public class AnimatedStarDisplay : MonoBehaviour
         {
 
 
-            // The array is sized only once, and later reloads refill the existing panels in the
-            // same order.
-            if (starLabels == null)
+            // The array grows when a reload finds more difficulties; later reloads refill the
+            // existing panels in the same order.
+            if (starLabels == null || starLabels.Length < currentStarCounts.Count)
             {
-                starLabels = new StarDisplay[currentStarCounts.Count];
+                Array.Resize(ref starLabels, currentStarCounts.Count);
             }
 
             int index = 0;

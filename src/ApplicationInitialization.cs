@@ -40,8 +40,8 @@ public class ApplicationInitialization : MonoBehaviour
 		{
 			PluginManager.PluginManagerIsReadyEvent += HandlePluginManagerIsReadyEvent;
 			// Runs initialization at once instead of waiting, so startup proceeds even if the
-			// ready event has already fired. If the event fires later, initialization and the
-			// scene switch run again.
+			// ready event has already fired. The handler unsubscribes, so a later event does not
+			// run initialization and the scene switch again.
 			HandlePluginManagerIsReadyEvent ();
 		}
 		else
@@ -105,6 +105,7 @@ public class ApplicationInitialization : MonoBehaviour
 
 	void HandlePluginManagerIsReadyEvent ()
 	{
+		PluginManager.PluginManagerIsReadyEvent -= HandlePluginManagerIsReadyEvent;
 		InitializeComponents ();
 		OnInitialize ();
 	}

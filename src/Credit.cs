@@ -18,13 +18,18 @@ public class Credit : MonoBehaviour
         }
         set
         {
-            // Lines stays null until Data is first set and is reused afterwards.
+            // Lines stays null until Data is first set and is reused afterwards; the people of the
+            // previous data are destroyed.
             if (Lines == null)
             {
                 Lines = new List<exSpriteFont>();
             }
             else
             {
+                for (int i = 0; i < people.Length; i++)
+                {
+                    Destroy(people[i].gameObject);
+                }
                 Lines.Clear();
             }
             data = value;

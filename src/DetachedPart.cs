@@ -6,6 +6,7 @@ using UnityEngine;
 public class DetachedPart : MonoBehaviour
 {
     private Rigidbody body;
+    private bool isPaused;
 
     void Start()
     {
@@ -15,8 +16,8 @@ public class DetachedPart : MonoBehaviour
     void Update()
     {
         // After this runs the part stays inert; waking it later does not turn collisions or
-        // gravity back on.
-        if (body.IsSleeping())
+        // gravity back on. The sleep of a pause is not the part's own, so it is left alone.
+        if (!isPaused && body.IsSleeping())
         {
             body.detectCollisions = false;
             GetComponent<Collider>().enabled = false;
@@ -30,6 +31,7 @@ public class DetachedPart : MonoBehaviour
     /// </summary>
     public void Pause(bool isPaused)
     {
+        this.isPaused = isPaused;
         if (isPaused)
         {
             GetComponent<Rigidbody>().isKinematic = true;

@@ -83,6 +83,14 @@ public class EndGameAnimation : MonoBehaviour
 		GameManager.Instance.LevelLoaded += HandleLevelLoaded;
 	}
 	
+	void OnDestroy()
+	{
+		if(GameManager.Instance != null)
+		{
+			GameManager.Instance.LevelLoaded -= HandleLevelLoaded;
+		}
+	}
+	
 	private void HandleLevelLoaded()
 	{
 		// The collider only catches touches while the animation runs. Play() enables it and
@@ -192,7 +200,7 @@ public class EndGameAnimation : MonoBehaviour
 		
 			lastTime = Time.realtimeSinceStartup;
 			
-			if(wasAnyKeyDown == true)
+			if(wasAnyKeyDown == true && animate)
 			{
 				wasAnyKeyDown = false;
 				EndAnimation();

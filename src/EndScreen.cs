@@ -243,10 +243,10 @@ public class EndScreen : MonoBehaviour
 	
 	private IEnumerator AnimateSuccess()
 	{
-		
+		Coroutine starsAnimation = null;
 		if (starsVisualization == null)
 		{
-			StartCoroutine("AnimateStars");
+			starsAnimation = StartCoroutine("AnimateStars");
 		}
 		else
 		{
@@ -256,7 +256,9 @@ public class EndScreen : MonoBehaviour
 		int timeScore = ParkingGame.Gameplay.GameManager.Instance.Score.finalScore;
 		Debug.Log("111+"+timeScore);
         yield return StartCoroutine(AnimateText(0f, timeScore, timeScoreFont, TextUtils.IntFormater, textAnimationTime));
-		
+		// The finish sounds count the stars played, so the stars are waited for too.
+		if (starsAnimation != null)
+			yield return starsAnimation;
 	}
 	
 	

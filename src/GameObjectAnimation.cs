@@ -304,7 +304,7 @@ public class GameObjectAnimation : MonoBehaviour {
 		while(!isOver) {
 			//generate passed time and multiply it with speed so the animation can be accelerated or reversed
 			if(speed > 0)
-				CurrentTime = (startTime + GameTime - startTimeCurrent)*speed;
+				CurrentTime = startTime + (GameTime - startTimeCurrent)*speed;
 			else if(speed < 0)
 				CurrentTime = animationTime + (startTime + GameTime - startTimeCurrent)*speed;
 
@@ -323,10 +323,11 @@ public class GameObjectAnimation : MonoBehaviour {
 				switch(wrapMode) {
 					case AnimationWrapMode.Loop:
 						startTimeCurrent = GameTime;
-						// Rewind rebuilds the containers forward (isReversed false) and snaps to
-						// time 0 before the next cycle.
-						Rewind();
+						// The containers are rebuilt in the same direction (isReversed kept) and
+						// snapped to time 0 before the next cycle.
+						SetStartPosition();
 						isOver = false;
+						OnAnimationCycleFinished();
 						break;
 
 					case AnimationWrapMode.PingPong:
@@ -335,6 +336,7 @@ public class GameObjectAnimation : MonoBehaviour {
 						// from animationTime back to the start.
 						speed = -speed;
 						isOver = false;
+						OnAnimationCycleFinished();
 						break;
 				}
 			}

@@ -11,11 +11,13 @@ public class InvertCamera : MonoBehaviour {
     }
 
     /// <summary>
-    /// Mirrors along X by scaling the projection. Calling it twice restores the view. This does
-    /// nothing until Start has cached the camera.
+    /// Mirrors along X by scaling the projection. Calling it twice restores the view. A camera
+    /// that has not run Start yet (inactive) is looked up here.
     /// </summary>
     public void Invert()
     {
+        if (_camera == null)
+            _camera = GetComponent<Camera>();
         if (_camera != null)
         {
             invert = !invert;

@@ -26,8 +26,16 @@ public class SetTotalComment : MonoBehaviour
         conditionalText = GetComponent<TotalComments>();
 
         // Subscribed in Start, so a GameFinished raised before this object's first frame is
-        // missed; nothing here unsubscribes.
+        // missed.
         GameManager.Instance.GameFinished += HandleGameFinished;
+    }
+
+    void OnDestroy()
+    {
+        if (GameManager.Instance != null)
+        {
+            GameManager.Instance.GameFinished -= HandleGameFinished;
+        }
     }
 
     private void HandleGameFinished()

@@ -56,6 +56,7 @@ public class ShowCurrencyRewardAtEndScreen : MonoBehaviour {
             coroutine = EndScreen.Instance.AnimateText(lableValue, value, currencyLabel.spriteFont, TextUtils.IntFormater, EndScreen.Instance.textAnimationTime);
             EndScreen.Instance.StartCoroutine(coroutine);
             
+            goCurrencyLabel.SetActive(true);
             doubleBtn.SetActive(true);
             go.SetActive(false);
         } else {

@@ -104,8 +104,8 @@ public class ShowElementWithCarrerCompleted : MonoBehaviour {
     }
 
     private void HandleStoreManagerInstanceInAppPurchuaseSuccess(string purchasedID) {
-        // Only the purchase decides here; level progress is not consulted, and a non-matching
-        // purchase calls SetState(false).
+        // A non-matching purchase falls back to the full check, so a completed career stays
+        // enabled.
         bool inAppState = itemID.ToString() == purchasedID;
 
         if (!inAppState) {
@@ -113,6 +113,6 @@ public class ShowElementWithCarrerCompleted : MonoBehaviour {
             inAppState = StoreManager.Instance.ItemDependencyCheck(itemID, purchasedIAPItemID);
         }
 
-        SetState(inAppState);
+        SetState(inAppState || StoreCheck());
     }
 }

@@ -89,7 +89,7 @@ public class Trailer : MonoBehaviour
 								OnEndGameTriggerExited(collider.transform);
 						}
 				}
-				else if (collider.tag != carPlacementTag) {
+				else if (collider.tag != carPlacementTag && ParkingGame.Gameplay.GameManager.Instance.Vehicle != null) {
 						ParkingGame.Gameplay.GameManager.Instance.Vehicle.OnTriggerExit(collider);
 				}
 		}
@@ -98,7 +98,7 @@ public class Trailer : MonoBehaviour
 		{
 				// If the layer is missing, NameToLayer returns -1 and every collision is passed
 				// on.
-				if (collision.gameObject.layer != ignoreCollisionLayer) {
+				if (collision.gameObject.layer != ignoreCollisionLayer && ParkingGame.Gameplay.GameManager.Instance.Vehicle != null) {
 						ParkingGame.Gameplay.GameManager.Instance.Vehicle.OnCollisionEnter(collision);
 				}
 		}

@@ -85,10 +85,11 @@ public class TranslatePosition : MonoBehaviour
 			targetPosition = worldCam.WorldToScreenPoint(worldTarget.position + targetOffset);
 			dot = Vector3.Dot(worldCam.transform.forward, (worldTarget.position + targetOffset - worldCam.transform.position).normalized);
 			// A negative dot means the target is behind the camera, where the projection comes out
-			// mirrored. Negating x and pinning y to the top or bottom edge brings it back.
+			// mirrored. Negating x and pinning y to the top or bottom edge brings it back; the side
+			// comes from the cross product along the camera's right.
 			if (dot < 0f) {
 				cross = Vector3.Cross(worldCam.transform.forward, (worldTarget.position + targetOffset - worldCam.transform.position).normalized);
-				if (cross.x > 0f) {
+				if (Vector3.Dot(cross, worldCam.transform.right) > 0f) {
 					targetPosition.y = Screen.height;
 				}
 				else {

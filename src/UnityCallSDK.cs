@@ -429,12 +429,12 @@ public class UnityCallSDK : Singleton<UnityCallSDK>
                 if (state =="1"|| state == "3")
                 {
                     U3dCallSDK(ADsID.OpenBannerTop);
-                    updateTime = int.Parse(states[1]);
-                    closedUpdateTime = int.Parse(states[3]);
+                    updateTime = states.Length > 1 ? int.Parse(states[1]) : 0;
+                    closedUpdateTime = states.Length > 3 ? int.Parse(states[3]) : 0;
                 }
                 else
                 {
-                    updateTime = int.Parse(states[1]);
+                    updateTime = states.Length > 1 ? int.Parse(states[1]) : 0;
                 }
             }
             else
@@ -444,17 +444,17 @@ public class UnityCallSDK : Singleton<UnityCallSDK>
                 if (state == "1" || state == "3")
                 {
                     U3dCallSDK(ADsID.OpenBannerBottom);
-                    updateTime = int.Parse(states[1]);
-                    closedUpdateTime = int.Parse(states[3]);
+                    updateTime = states.Length > 1 ? int.Parse(states[1]) : 0;
+                    closedUpdateTime = states.Length > 3 ? int.Parse(states[3]) : 0;
                 }
                 else
                 {
-                    updateTime = int.Parse(states[1]);
+                    updateTime = states.Length > 1 ? int.Parse(states[1]) : 0;
                 }
             }
         }
         // Sets how many seconds TimeManager waits before the next refresh; for example, states
-        // "1,30,x,60" give 30.
+        // "1,30,x,60" give 30, and a reply without the times (the "0" of a failed call) gives 0.
         updateInterval = updateTime;
 
         Debug.Log("banner固定刷新时间" + updateTime);

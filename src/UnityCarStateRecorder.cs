@@ -187,9 +187,10 @@ public class UnityCarStateRecorder : IntervalFrameRecorder<UnityCarStateRecord>
 
 		if (controller != null)
 		{
-			lastControllerTargerGearValue = controller.inputTargetGear;
+			lastControllerTargerGearValue = controller.targetForwardValue;
 			// The tracker starts at the forward value, not the current input, so playback before
-			// any recorded change shows forward.
+			// any recorded change shows forward; a current reverse input is logged at the first
+			// recorded frame.
 			unityCarState.targetControllerGearChanges = new ValueChangeTracker<int>(controller.targetForwardValue);
 
 			lastTargerGearAutomaticValue = controller.inputTargetGear == controller.targetAutomaticValue;
@@ -395,10 +396,9 @@ public class UnityCarStateRecorder : IntervalFrameRecorder<UnityCarStateRecord>
 
 		if (drivetrain != null && controller != null)
 		{
-			// Reverse is set only when automatic reverse would engage in a reverse gear and it is
-			// not already set; otherwise it is cleared, including the case where it was already
-			// true.
-			if (!controller.reverse && drivetrain.gear <= drivetrain.firstReverse && drivetrain.automatic && drivetrain.autoReverse)
+			// Reverse is set when automatic reverse would engage in a reverse gear; otherwise it is
+			// cleared.
+			if (drivetrain.gear <= drivetrain.firstReverse && drivetrain.automatic && drivetrain.autoReverse)
 			{
 				controller.reverse = true;
 			} else {

@@ -78,7 +78,7 @@ public class ValueChangeTracker<T>
             valsStr += i + ". atTime " + valueChanges[i].atTime + " toValue " + valueChanges[i].toValue + "\n";
         }
 
-        return string.Format("[IntStateChanges, Count = " + valueChanges.Count + "]:\n" + valsStr);
+        return string.Format("[IntStateChanges, Count = {0}]:\n{1}", valueChanges.Count, valsStr);
     }
 
 

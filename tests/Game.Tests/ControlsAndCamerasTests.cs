@@ -20,6 +20,7 @@ namespace Game.Tests
         private CarCameras carCamera;
         private CabinCamera cabin;
         private Camera mirror;
+        private InvertCamera inactiveCamera;
 
         public override void Dispose()
         {
@@ -78,6 +79,8 @@ namespace Game.Tests
                 cabin.cabCam = cabCam.transform;
                 cabin.mirrorCameras = new CabinCamera.MirrorCameras { rightMirror = mirror };
                 hidden = new GameObject("Interior", typeof(DisableInCabin));
+                inactiveCamera = new GameObject("InactiveCamera", typeof(Camera), typeof(InvertCamera)).GetComponent<InvertCamera>();
+                inactiveCamera.gameObject.SetActive(false);
 
                 GameObject gui = new GameObject("Gui", typeof(Camera), typeof(DragObserver));
                 gui.GetComponent<Camera>().orthographic = true;
@@ -151,7 +154,8 @@ namespace Game.Tests
             Assert.Equal(game.Vehicle.GetComponent<Drivetrain>().firstReverse, game.Vehicle.GetComponent<Drivetrain>().gear);
 
             Tap(At(2f, 3f));
-            Assert.True(carCamera.GetComponent<InvertCamera>().invert && cabin.cabCam.GetComponent<InvertCamera>().invert);
+            Assert.True(carCamera.GetComponent<InvertCamera>().invert && cabin.cabCam.GetComponent<InvertCamera>().invert && inactiveCamera.invert);
+            Assert.Equal(-1f, inactiveCamera.GetComponent<Camera>().projectionMatrix.MultiplyPoint(Vector3.right).x);
             Touch(TouchPhase.Began, At(-6f, -3f));
             Assert.Equal(1f, controller.steering);
         }

@@ -162,6 +162,11 @@ namespace Game.Tests
             Assert.Equal(10f, PluginManager.AchievementProgress("Achievement02"));
             Assert.Equal(0.29f, PluginManager.AchievementProgress("Achievement18"), 3);
 
+            // A run at the maximum hides the reward; a later one with a reward shows it again.
+            AddCurrencyRewardAtEndOfGame.Instance.OnCurrencyRewardCalculated(0, true);
+            AddCurrencyRewardAtEndOfGame.Instance.OnCurrencyRewardCalculated(50, false);
+            Assert.True(reward.gameObject.activeSelf);
+
             Press(next);
             Assert.True(Host.RunUntil(() => game.IsLevelLoaded && GameSettings.Instance.loadedLevelSettings.LevelName == "level02", 100));
             Assert.Equal(GameState.WaitingForPlayer, game.GameState);
@@ -224,6 +229,13 @@ namespace Game.Tests
             Assert.Equal(Vector3.zero, game.Vehicle.transform.position);
             Assert.Equal(1f, Time.timeScale);
             Assert.Null(MenuManager.Instance.CurrentMenu);
+            Assert.Empty(Host.Exceptions);
+
+            // Without the comment the next end goes on as before.
+            Object.Destroy(comment.gameObject);
+            Host.Frame();
+            game.Vehicle.transform.position = Object.FindObjectOfType<Mine>().transform.position - new Vector3(0f, 0.5f, 0f);
+            Assert.True(Host.RunUntil(() => game.GameState == GameState.EndGameScreen, 100));
             Assert.Empty(Host.Exceptions);
         }
 
@@ -326,6 +338,12 @@ namespace Game.Tests
             Host.PressKey(KeyCode.Space);
             Host.Frames(3);
             Assert.True(finished);
+            Assert.Empty(Host.Exceptions);
+
+            // Once the animation is gone, a level load goes on without it.
+            Object.Destroy(Object.FindObjectOfType<EndGameAnimation>().gameObject);
+            Host.Frame();
+            game.LoadLevel();
             Assert.Empty(Host.Exceptions);
         }
     }

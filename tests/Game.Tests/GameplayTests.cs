@@ -305,8 +305,10 @@ namespace Game.Tests
             Rigidbody bumper = GameObject.Find("Bumper").GetComponent<Rigidbody>();
             game.PauseLevel(true);
             Assert.True(bumper.isKinematic && bumper.IsSleeping());
+            Host.Frame();
             game.PauseLevel(false);
             Assert.False(bumper.isKinematic || bumper.IsSleeping());
+            Assert.True(bumper.useGravity && bumper.detectCollisions);
 
             // Sparks one frame after a hit, one metre above it; another hit at the same place within
             // 0.2 s shows none, a later one takes the next sparks.

@@ -231,6 +231,9 @@ namespace Game.Tests
             extreme.gameObject.SetActive(false);
             extreme.gameObject.SetActive(true);
             Assert.Same(normal, extreme.GetComponent<Renderer>().material);
+            StoreBilling.MarkPurchased("iap_more_time");
+            IAP.StoreManager.Instance.TryPurchuase(IAP.IAPItemID.iap_more_time, true);
+            Assert.Same(normal, extreme.GetComponent<Renderer>().material);
         }
 
         [Fact]

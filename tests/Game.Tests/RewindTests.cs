@@ -145,6 +145,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RewindInReverseGearKeepsTheCarReversing()
+        {
+            GameManager game = LoadRecordedGame();
+            game.Vehicle.GetComponent<Drivetrain>().gear = 0;
+            Drive(game, 30, t => 1f - t);
+            GameStateRecorder.Instance.StartRewind();
+            foreach (float time in new[] { 0.3f, 0.4f })
+            {
+                GameStateRecorder.Instance.SetTime(time);
+                Assert.True(game.Vehicle.GetComponent<TouchScreenCarController>().reverse);
+            }
+        }
+
+        [Fact]
         public void ASlowDeviceRecordsAtTheLongerIntervalAndTheBufferKeepsTheLastSeconds()
         {
             Host.DeviceModel = "iPhone4";

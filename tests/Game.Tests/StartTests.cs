@@ -40,6 +40,14 @@ namespace Game.Tests
             Assert.True(MonoBehaviourSingleton<DevGUITools>.Instance.enabled);
             Assert.True(DevicePerformance.Instance.IsInitialized);
             Assert.Empty(Host.Exceptions);
+
+            // The plug-in manager's ready event after the start initializes nothing again.
+            int initialized = 0;
+            System.Action onInitialized = () => initialized++;
+            ApplicationInitialization.InitializedEvent += onInitialized;
+            ((System.Action)typeof(PluginManager).GetField("PluginManagerIsReadyEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))?.Invoke();
+            ApplicationInitialization.InitializedEvent -= onInitialized;
+            Assert.Equal(0, initialized);
         }
 
         [Fact]

@@ -83,6 +83,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnOffsetAtDoubleSpeedGoesOnFromTheOffsetAndAReversedLoopStaysReversed()
+        {
+            GameObjectAnimation fast = Animated("bar", 1f, Move(Vector3.zero, new Vector3(10f, 0f, 0f)));
+            fast.Speed = 2f;
+            fast.animationStartTime = 0.4f;
+            GameObjectAnimation loop = Animated("arrow", 0.5f, Move(Vector3.zero, new Vector3(10f, 0f, 0f)));
+            loop.wrapMode = GameObjectAnimation.AnimationWrapMode.Loop;
+            loop.actionOnAwake = GameObjectAnimation.ActionOnAwake.None;
+            Host.Frame();
+            Assert.Equal(4f, fast.transform.localPosition.x, 3);
+
+            loop.PlayReverse();
+            Host.Frames(35);
+            Assert.InRange(loop.transform.localPosition.x, 5f, 9.9f);
+        }
+
+        [Fact]
         public void RealTimeAnimationRunsWhileTheGameIsPausedAndGameTimeWaits()
         {
             Time.timeScale = 0f;
@@ -212,6 +229,11 @@ namespace Game.Tests
             Assert.Equal(10.5f, bounds.max.y, 3);
             Assert.Equal(5.9f, bounds.min.y, 3);
             Assert.Equal(16 * exSpriteFont.characterWidth, bounds.size.x, 3);
+
+            // New data replaces the people of the old.
+            credit.Data = new CreditData("Code", new[] { "Dee" });
+            Host.Frame();
+            Assert.Equal(3, Object.FindObjectsOfType<exSpriteFont>().Length);
         }
 
         [Fact]
@@ -257,6 +279,17 @@ namespace Game.Tests
             Assert.Equal(0f, funPanel.Opacity);
             Assert.Equal(1f, kidsPanel.Opacity);
             Assert.Empty(Host.Exceptions);
+
+            // A reload that finds a third difficulty with stars fills a third panel; a destroyed
+            // display no longer listens.
+            List<LevelScoreData> baby = scores.LoadModeScores(GameMode.Beginner, GameDifficulty.Baby, VehicleType.Default);
+            baby[0].StarCount = 2;
+            scores.SaveModeScores(baby, GameMode.Beginner, GameDifficulty.Baby, VehicleType.Default);
+            scores.ClearScoresCache();
+            Assert.Contains(display.GetComponentsInChildren<StarDisplay>(true), p => p.titleLabel.Text == "INVINCIBLE" && p.StarCount == 2);
+            Object.Destroy(display.gameObject);
+            Host.Frame();
+            Assert.Null(scores.ScoreReloadHandler);
         }
 
         [Fact]
