@@ -94,6 +94,12 @@ namespace ButtonsHighlightSystem
         /// </summary>
         private bool _isButtonActive;
 
+        /// <summary>
+        /// Set while GetButtonFromDirection follows this button's links, so links that lead back
+        /// here (wrap-around navigation) end the search instead of recursing forever.
+        /// </summary>
+        private bool _isFollowingLinks;
+
         public Bounds ButtonBounds
         {
             get
@@ -248,7 +254,8 @@ namespace ButtonsHighlightSystem
             // is not changed for it.
             if (!buttonsAround[ind].button.Contains(btnToInsert))
             {
-                if (priority == -1)
+                // A priority past the last link appends, as -1 does.
+                if (priority == -1 || priority > buttonsAround[ind].button.Count)
                     buttonsAround[ind].button.Add(btnToInsert);
                 else
                     buttonsAround[ind].button.Insert(priority, btnToInsert);
@@ -286,7 +293,7 @@ namespace ButtonsHighlightSystem
         public ButtonComponent GetButtonFromDirection(MenuDirection dir)
         {
             int ind = buttonsAround.FindIndex(obj => obj.direction == dir);
-            if (ind == -1) return null;
+            if (ind == -1 || _isFollowingLinks) return null;
 
             //Try to get first enabled button from this direction
             for (int i = 0; i < buttonsAround[ind].button.Count; i++)
@@ -298,15 +305,21 @@ namespace ButtonsHighlightSystem
             }
 
             //When no activated button was found, try to check if there is another one below and get it from this one
+            _isFollowingLinks = true;
             for (int i = 0; i < buttonsAround[ind].button.Count; i++)
             {
                 // No active link in this direction, so follow each linked button's own links the
                 // same way. Example: A links up to hidden B, B links up to active C, so A gets C.
+                // A button already on this path answers null, so a loop of hidden buttons ends.
                 ButtonComponent button = buttonsAround[ind].button[i].GetButtonFromDirection(dir);
 
                 if (button != null)
+                {
+                    _isFollowingLinks = false;
                     return button;
+                }
             }
+            _isFollowingLinks = false;
 
             return null;
         }
@@ -623,10 +636,10 @@ namespace ButtonsHighlightSystem
             //Prepare button which will be returned
             ButtonComponent nearestButton = null;
 
-            // The overlap is rounded before the test, so an area whose width times height is below
-            // about 0.5 counts as empty and returns null. FindNearestInDirection does not then try
+            // Only an area with no width or height counts as empty and returns null, so buttons of
+            // any scale (world-space UI too) are found. FindNearestInDirection does not then try
             // the next area, so the search ends with null.
-            float areaSize = Mathf.Round((area.areaBounds.size.x * area.areaBounds.size.y));
+            float areaSize = area.areaBounds.size.x * area.areaBounds.size.y;
 
             if(areaSize <= 0)
             {

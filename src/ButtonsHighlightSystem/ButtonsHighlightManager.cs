@@ -189,6 +189,8 @@ namespace ButtonsHighlightSystem
             {
                 if (window != null)
                 {
+                    // A pending delayed activation would override this later one.
+                    StopCoroutine("ActivateWindowWithDelay");
                     currentWindow = window;
                     this.currentWindow.Activate();
                     SelectButton(window.currentButton);
@@ -200,6 +202,8 @@ namespace ButtonsHighlightSystem
                 // is stopped by name because it was started by name.
                 StopCoroutine("ActivateWindowWithDelay");
                 this.currentWindow = window;
+                // With no window there is no current button either, as after DeactivateCurrentWindow.
+                if (window == null) currentButton = null;
                 StartCoroutine("ActivateWindowWithDelay", delay);
             }
         }
@@ -311,15 +315,16 @@ namespace ButtonsHighlightSystem
 
         public void EnableHighlightSystem(WindowComponent window)
         {
+            // Set first, so the window activated below moves the marker and raises OnPointerMove.
+            // Set even when no window was activated. Update then runs, but movement does nothing
+            // until a window is current.
+            highlightSystemEnabled = true;
+
             if (buttonHighlight && (window != null))
             {
                 buttonHighlight.SetActive(true);
                 ActivateWindow(window);
             }
-
-            // Set even when no window was activated. Update then runs, but movement does nothing
-            // until a window is current.
-            highlightSystemEnabled = true;
         }
 
         public void DisableHighlightSystem()
@@ -342,6 +347,8 @@ namespace ButtonsHighlightSystem
             if (currentWindow != null)
             {
                 SelectButton(currentWindow.MoveSelection(dir));
+                // Blocks the next move until AllowMoveSelection, restarted by this one, ends.
+                canMoveSelection = false;
             }
         }
 

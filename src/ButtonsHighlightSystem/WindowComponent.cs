@@ -368,10 +368,9 @@ namespace ButtonsHighlightSystem
         List<ButtonComponent> FindAllButtonsInArea(Bounds area, /* BUTTON CALLING THIS */ ButtonComponent sender, ButtonsDetectionMethod detectionMethod, bool includeInactive)
         {
             List<ButtonComponent> result = new List<ButtonComponent>();
-            // The area is x*y rounded to whole units, so a sliver thinner than about one unit
-            // finds nothing. For example, 0.4 x 1 rounds to 0, which happens when a button touches
-            // the window edge.
-            float areaSize = Mathf.Round(area.size.x * area.size.y);
+            // The area is x*y, not rounded, so small world-space buttons are found too. An area
+            // with no width, as beyond a button that touches the window edge, finds nothing.
+            float areaSize = area.size.x * area.size.y;
 
             if (areaSize <= 0)
             {
@@ -411,7 +410,7 @@ namespace ButtonsHighlightSystem
                                 Mathf.Min(area.max.y, temp[x].ButtonBounds.max.y)
                                 );
 
-                            float buttonArea = Mathf.Round((max.x - min.x) * (max.y - min.y));
+                            float buttonArea = (max.x - min.x) * (max.y - min.y);
                             // Example: an area of 40 x 40 = 1600 with an overlap of 2 x 5 = 10
                             // gives round(0.625) = 1, so the button is kept. An overlap of 1 x 5 =
                             // 5 gives round(0.3125) = 0 and falls through to the center test.

@@ -126,13 +126,45 @@ namespace Game.Tests
         [InlineData(ButtonsDetectionMethod.MIXED, 6f)]
         public void TheDetectionMethodDecidesWhichButtonLiesInADirection(ButtonsDetectionMethod method, float expectedX)
         {
-            Scene(("Start", 0f, 0f), ("Near", 2.5f, -0.8f), ("Far", 6f, 0f));
+            Scene(("Start", 0f, 0f), ("Near", 2.5f, -0.99f), ("Far", 6f, 0f));
             manager.ClearButtonsConnectionsForAllWindows();
             manager.buttonsDetecionMethod = method;
             manager.CreateConnectionsForAllWindows();
 
             PushRight(AttachPad());
             Assert.Equal(expectedX, Highlight.x);
+        }
+
+        [Fact]
+        public void ButtonsLinkedInCodeKeepTheirPriorityAndALoopOfHiddenButtonsLeadsNowhere()
+        {
+            ButtonComponent[] b = Scene(("A", 0f, 0f), ("B", 3f, 0f), ("C", 6f, 0f));
+            Assert.True(b[0].AddButton(b[2], MenuDirection.UP, 1));
+            Assert.True(b[0].AddButton(b[1], MenuDirection.UP, 0));
+            b[1].AddButton(b[0], MenuDirection.UP);
+            Assert.Same(b[1], b[0].GetButtonFromDirection(MenuDirection.UP));
+
+            b[1].gameObject.SetActive(false);
+            Assert.Same(b[2], b[0].GetButtonFromDirection(MenuDirection.UP));
+            b[0].gameObject.SetActive(false);
+            b[2].gameObject.SetActive(false);
+            Assert.Null(b[0].GetButtonFromDirection(MenuDirection.UP));
+        }
+
+        [Fact]
+        public void ASmallWorldSpaceMenuIsNavigatedAndTurningTheHighlightBackOnPutsItOnTheDefaultButton()
+        {
+            Scene(("Play", 0f, 0f), ("Shop", 3f, 0f));
+            manager.ClearButtonsConnectionsForAllWindows();
+            manager.defaultWindow.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+            manager.CreateConnectionsForAllWindows();
+            InputDevice pad = AttachPad();
+
+            PushRight(pad);
+            Assert.Equal(0.3f, Highlight.x, 4);
+            InputManagement.InputManager.SetProfileState(InputManagement.ProfileState.Gameplay);
+            InputManagement.InputManager.SetProfileState(InputManagement.ProfileState.Menu);
+            Assert.Equal(Vector3.zero, Highlight);
         }
 
         [Fact]
