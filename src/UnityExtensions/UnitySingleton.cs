@@ -15,10 +15,14 @@ namespace UnityExtensions
         {
             get
             {
-                // Once any instance has been destroyed, this returns null for the rest of the
-                // session, so callers must handle null during shutdown.
-                if (onDestroy)
-                    return null;
+                // Once an instance has been destroyed (a scene change, a removed duplicate or
+                // shutdown), none is created any more, so callers must handle null during shutdown;
+                // a live one, such as the next scene's, is still found.
+                if (onDestroy && _instance == null)
+                {
+                    _instance = FindObjectOfType(typeof(T)) as T;
+                    return _instance;
+                }
                                 
                 lock(padlock)
                 {
@@ -26,13 +30,12 @@ namespace UnityExtensions
                     {
                         _instance = FindObjectOfType(typeof(T)) as T;
 
-                        // More than one instance in the scene is treated as an error and yields
-                        // null, although _instance has already been assigned and later calls
-                        // return it.
+                        // More than one instance in the scene is logged as an error; the first one
+                        // found is returned, by this call and the later ones alike.
                         if (FindObjectsOfType(typeof(T)).Length > 1)
                         {
                             Debug.LogError("You have more than 1 singleton object on your scene?!\nThere should never be more than 1 singleton object!");
-                            return null;
+                            return _instance;
                         }
 
                         if (_instance == null)

@@ -79,8 +79,9 @@ namespace Game.Tests
         [Fact]
         public void UnitySingletonFindsTheSceneInstanceOrCreatesOneThatOutlivesTheScene()
         {
-            FoundSingleton placed = null;
+            FoundSingleton placed = null, next = null;
             Host.Scenes["menu"] = () => placed = new GameObject("placed").AddComponent<FoundSingleton>();
+            Host.Scenes["game"] = () => next = new GameObject("next").AddComponent<FoundSingleton>();
             Host.Start("menu");
             Host.Frames(1);
 
@@ -94,6 +95,7 @@ namespace Game.Tests
             Assert.Equal("game", SceneManager.GetActiveScene().name);
             Assert.True(created);
             Assert.False(placed);
+            Assert.Same(next, FoundSingleton.Instance);
             Assert.Same(created, CreatedSingleton.Instance);
         }
     }

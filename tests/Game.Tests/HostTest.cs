@@ -44,7 +44,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// UnitySingleton answers null for the rest of a session once its instance is destroyed;
+        /// UnitySingleton creates no instance for the rest of a session once one is destroyed;
         /// each test is a new session.
         /// </summary>
         private static void ForgetDestroyedSingletons()
