@@ -144,6 +144,10 @@ namespace Game.Tests
             Assert.Equal(GameState.EndGameScreen, game.GameState);
             Assert.Equal(GameResult.Failed, game.GameResult);
             Assert.Equal(0, game.Score.finalScore + game.Score.StarCount);
+            // Above a raised floor, but under half the range: one star.
+            comfort.minPoints = 100f;
+            comfort.currentPoints = 150f;
+            Assert.Equal(1, new ComfortScore().CalculateStarsCount());
 
             comfort.ChangeDoorButton.gameObject.SetActive(true);
             game.LoadLevel();

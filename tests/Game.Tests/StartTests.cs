@@ -64,6 +64,12 @@ namespace Game.Tests
             VehicleType vehicle;
             Assert.True(config.TryGetVehicleType(GameMode.Extreme, "level02", out vehicle));
             Assert.Equal(VehicleType.Truck, vehicle);
+            // A level whose vehicle type was never set takes the mode's; a mode without one has none.
+            GameModeConfig mode = new GameModeConfig { VehicleType = VehicleType.Bus, LevelsConfig = new Dictionary<string, ModeLevelConfig> { { "level01", new ModeLevelConfig() } } };
+            Assert.True(mode.TryGetVehicleType("level01", out vehicle));
+            Assert.Equal(VehicleType.Bus, vehicle);
+            mode.VehicleType = VehicleType.NotSet;
+            Assert.False(mode.TryGetVehicleType("level01", out vehicle));
 
             object reward, distance, description, unlockInterval;
             Assert.True(config.TryGetCustomParameter(GameMode.Beginner, "level02", MissionConfigurationParameters.Reward, out reward));
@@ -98,6 +104,20 @@ namespace Game.Tests
             Assert.Equal(LevelState.Unlocked, reloaded[2].LevelState);
             Assert.Equal(LevelState.Unlocked, scores.LoadModeScores(GameMode.Beginner, GameDifficulty.Baby, VehicleType.Bus)[2].LevelState);
             Assert.Equal(LevelState.Locked, scores.LoadModeScores(GameMode.Advanced, GameDifficulty.Baby, VehicleType.Default)[1].LevelState);
+
+            // Scores saved after the cache was cleared join the stored ones.
+            reloaded[1].StarCount = 1;
+            scores.ClearScoresCache();
+            scores.SaveModeScores(reloaded, GameMode.Beginner, GameDifficulty.Baby, VehicleType.Default);
+            scores.ClearScoresCache();
+            Assert.Equal(new[] { 2, 1, 0 }, scores.LoadModeScores(GameMode.Beginner, GameDifficulty.Baby, VehicleType.Default).Select(s => s.StarCount));
+            Assert.Equal(LevelState.Unlocked, scores.LoadModeScores(GameMode.Beginner, GameDifficulty.Baby, VehicleType.Truck)[2].LevelState);
+
+            // Unlocking the levels of a vehicle type unlocks its own entries, not another type's.
+            scores.SaveModeScores(scores.LoadModeScores(GameMode.Extreme, GameDifficulty.Baby, VehicleType.Default), GameMode.Extreme, GameDifficulty.Baby, VehicleType.Default);
+            scores.UnlockLevelsWithVehicleType(VehicleType.Truck);
+            Assert.Equal(LevelState.Unlocked, scores.LoadModeScores(GameMode.Extreme, GameDifficulty.Baby, VehicleType.Truck)[1].LevelState);
+            Assert.Equal(LevelState.Locked, scores.LoadModeScores(GameMode.Extreme, GameDifficulty.Baby, VehicleType.Default)[1].LevelState);
         }
 
         [Fact]

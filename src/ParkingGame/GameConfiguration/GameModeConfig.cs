@@ -47,14 +47,14 @@ namespace ParkingGame.GameConfiguration
         public bool TryGetVehicleType(string levelName, out VehicleType vehicleType)
         {
             ModeLevelConfig activeLevelConfig;
-            // Enum.IsDefined is true for NotSet as long as NotSet is an enum member, so a level
-            // holding NotSet will override the mode's type.
-            if (LevelsConfig != null && LevelsConfig.TryGetValue(levelName, out activeLevelConfig) && Enum.IsDefined(typeof(VehicleType), activeLevelConfig.VehicleType))
+            // A level or mode holding NotSet has no vehicle type of its own: the level falls back
+            // to the mode, and a mode without one answers false.
+            if (LevelsConfig != null && LevelsConfig.TryGetValue(levelName, out activeLevelConfig) && Enum.IsDefined(typeof(VehicleType), activeLevelConfig.VehicleType) && activeLevelConfig.VehicleType != VehicleType.NotSet)
             {
                 vehicleType = activeLevelConfig.VehicleType;
                 return true;
             }
-            if (Enum.IsDefined(typeof(VehicleType), VehicleType))
+            if (Enum.IsDefined(typeof(VehicleType), VehicleType) && VehicleType != VehicleType.NotSet)
             {
                 vehicleType = VehicleType;
                 return true;

@@ -176,11 +176,11 @@ namespace ParkingGame.Scoring {
 
             StopAllCoroutines();
 
-            // WipersBonusGranted is not reset here, so it carries over between vehicles.
             Seatbelts = false;
             SeatbeltBonusGranted = false;
             HeadLights = false;
             HeadLightsBonusGranted = false;
+            WipersBonusGranted = false;
         }
 
         private void OnVehicleCrashed(Collision collision) {

@@ -51,7 +51,7 @@ namespace ParkingGame.Scoring {
             else if (currentRange >= 0.5f * possibleRange) {
                 return 2;
             }
-            else if (currentRange > failPoints) {
+            else if (ComfortPoints.Instance.currentPoints > failPoints) {
                 return 1;
             }
             return 0;

@@ -53,7 +53,7 @@ namespace ParkingGame.Scoring {
 				return (timeScore - two) / (three - two);
 			}
 			
-            return 1;
+            return timeScore / two;
         }
 
         /// <summary>

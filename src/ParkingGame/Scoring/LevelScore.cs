@@ -54,7 +54,7 @@ namespace ParkingGame.Scoring {
 				return (timeScore - two) / (three - two);
 			}
 			
-            return 1;
+            return timeScore / two;
         }
 
         public int CalculateStarsCount() {

@@ -86,13 +86,15 @@ namespace ParkingGame.Scoring {
             ScoresData modeScores;
 
             ScoreCacheKey cacheKey = new ScoreCacheKey(gameMode, gameDifficulty);
-            // When the cache has no entry, modeScores is null, the scores are not applied, and
-            // null is passed on to be saved.
+            // When the cache has no entry, the saved scores are loaded first, so the other levels
+            // and vehicles keep their stored progress.
             if (scoresCache.TryGetValue(cacheKey, out modeScores)) {
                 ScoreRules.ApplyScores(vehicleType, scoreList, ref modeScores);
             }
             else {
                 Debug.Log("<<<<>>>> NOT FOUND IN CACHE");
+                modeScores = LoadModeScoresRaw(gameMode, gameDifficulty);
+                ScoreRules.ApplyScores(vehicleType, scoreList, ref modeScores);
             }
 
             SaveModeScores(modeScores, gameMode, gameDifficulty);
@@ -245,11 +247,11 @@ namespace ParkingGame.Scoring {
                         for(int levelIndex = 0; levelIndex < orderedLevelConfigsArr.Length; ++levelIndex) {
                             if(orderedLevelConfigsArr[levelIndex].Value.VehicleType == vehicleType) {
                                 LevelScoreData currentLevelData;
-                                // The level's first existing entry is used, whatever vehicle type
-                                // it is for. Levels are matched to configs by sorting on level
-                                // name, so the level list must follow the same order.
-                                if(scoreList[levelIndex].Count > 0) {
-                                   currentLevelData = scoreList[levelIndex][scoreList[levelIndex].Keys.First()];
+                                // The level's entry for this vehicle type is used. Levels are
+                                // matched to configs by sorting on level name, so the level list
+                                // must follow the same order.
+                                if(scoreList[levelIndex].ContainsKey(vehicleType)) {
+                                   currentLevelData = scoreList[levelIndex][vehicleType];
                                 }
                                 else {
                                     currentLevelData = new LevelScoreData();
