@@ -192,6 +192,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACarsRayOnATrafficColliderWithoutACarAndALightWithoutSomeLampsRaiseNoError()
+        {
+            GameManager game = LoadTrafficLevel();
+            GameObject post = new GameObject("Post", typeof(BoxCollider));
+            post.layer = LayerMask.NameToLayer("TrafficCar");
+            post.transform.position = new Vector3(40f, 1f, -14f);
+            post.GetComponent<BoxCollider>().size = new Vector3(6f, 3f, 1f);
+            TrafficLightCrossroad lights = new GameObject("Lights", typeof(TrafficLightCrossroad)).GetComponent<TrafficLightCrossroad>();
+            lights.path1green = Lamp(lights.gameObject);
+            game.Vehicle.transform.position = Vector3.forward;
+            Host.Frames(30);
+
+            Assert.True(lights.enabled);
+            Assert.Equal(1, lights.activePath);
+            Assert.Equal(Color.green, lights.path1greenSceneMaterial.color);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void TriggeredCarsWaitForThePlayerTakeThePlainCrossroadOneAtATimeAndStopAtTheEnd()
         {
             GameManager game = LoadTrafficLevel();

@@ -914,7 +914,7 @@ namespace ParkingGame.Traffic
                     oldCarInFrontOfMe = carInFrontOfMe;
                     carInFrontOfMe = raycastHit.collider.gameObject.GetComponentInParent<TrafficCarBehaviour>();
                     // An oncoming car, facing more than 90° away, is ignored.
-                    if (Vector3.Dot(trans_forward, carInFrontOfMe.transform.forward) < 0)
+                    if (carInFrontOfMe != null && Vector3.Dot(trans_forward, carInFrontOfMe.transform.forward) < 0)
                     {
                         return;
                     }

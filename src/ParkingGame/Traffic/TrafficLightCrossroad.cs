@@ -213,13 +213,17 @@ namespace ParkingGame.Traffic
 				this.crossroadHelpers[i].trafficLights = this;
 			}
 			// Each lamp group shares one new material, so one colour write updates every renderer
-			// in the group. An empty group leaves its material null.
-			this.InitMaterial(out this.path1greenSceneMaterial, this.path1green);
-			this.InitMaterial(out this.path1orangeSceneMaterial, this.path1orange);
-			this.InitMaterial(out this.path1redSceneMaterial, this.path1red);
-			this.InitMaterial(out this.path2greenSceneMaterial, this.path2green);
-			this.InitMaterial(out this.path2orangeSceneMaterial, this.path2orange);
-			this.InitMaterial(out this.path2redSceneMaterial, this.path2red);
+			// in the group. An empty group gets a material that no lamp shows. A reset keeps the
+			// materials made by the first Init.
+			if (this.path1greenSceneMaterial == null)
+			{
+				this.InitMaterial(out this.path1greenSceneMaterial, this.path1green);
+				this.InitMaterial(out this.path1orangeSceneMaterial, this.path1orange);
+				this.InitMaterial(out this.path1redSceneMaterial, this.path1red);
+				this.InitMaterial(out this.path2greenSceneMaterial, this.path2green);
+				this.InitMaterial(out this.path2orangeSceneMaterial, this.path2orange);
+				this.InitMaterial(out this.path2redSceneMaterial, this.path2red);
+			}
 			// All lamps start off. The timer's first SwitchState lights the active path.
 			this.path1greenSceneMaterial.color = this.greenOff;
 			this.path1orangeSceneMaterial.color = this.orangeOff;
@@ -247,7 +251,7 @@ namespace ParkingGame.Traffic
 			}
 			else
 			{
-				mat = null;
+				mat = new Material(Shader.Find("2D/UnlitAlpha Opacity"));
 			}
 		}
 
