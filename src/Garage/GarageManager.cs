@@ -90,6 +90,7 @@ namespace Garage
             {
                 MenuManager.Instance.MenuClose -= HandleMenuClose;
                 MenuManager.Instance.MenuOpen -= HandleMenuOpen;
+                MenuManager.Instance.MenuOpened -= HandleMenuOpenedAfterClosingGarage;
             }
         }
 

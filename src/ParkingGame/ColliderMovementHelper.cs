@@ -44,6 +44,10 @@ namespace ParkingGame
 
         public void OnDrawGizmos()
         {
+            if (Collider == null)
+            {
+                return;
+            }
             // The cube is drawn in local space so it follows the object's rotation and scale.
             Gizmos.matrix = transform.localToWorldMatrix;
             Gizmos.color = gizmoColorBase;

@@ -28,9 +28,9 @@ namespace ParkingGame
         {
             if (Collider != null && Road.Instance != null)
             {
-                // Uses half the radius, not the full radius. Example: road y 0, radius 1, scale.y
-                // 2, center.y 0 gives 1.
-                return Road.Instance.transform.position.y + (collider.radius / 2) * transform.localScale.y - collider.center.y;
+                // Road top plus the scaled radius, minus the unscaled center offset. Example: road
+                // y 0, radius 1, scale.y 2, center.y 0 gives 2.
+                return Road.Instance.transform.position.y + collider.radius * transform.localScale.y - collider.center.y;
             }
             else
             {
@@ -40,13 +40,17 @@ namespace ParkingGame
 
         public void OnDrawGizmos()
         {
+            if (Collider == null)
+            {
+                return;
+            }
             Gizmos.matrix = transform.localToWorldMatrix;
             Gizmos.color = gizmoColorBase;
             Gizmos.DrawSphere(Vector3.zero + Collider.center, collider.radius);
 
             Gizmos.color = Color.red;
             Gizmos.matrix = Matrix4x4.identity;
-            Gizmos.DrawRay(transform.position + Collider.center + transform.forward * (Collider.radius / 2) * transform.localScale.z, transform.forward * 2);
+            Gizmos.DrawRay(transform.position + Collider.center + transform.forward * Collider.radius * transform.localScale.z, transform.forward * 2);
         }
     }
 }

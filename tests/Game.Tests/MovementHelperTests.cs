@@ -32,8 +32,8 @@ namespace Game.Tests
 
             // Road 2, plus half the box height 2 scaled by 1.5, less the center 0.5.
             Assert.Equal(new Vector3(5f, 3f, 0f), box.transform.position);
-            // Road 2, plus half the radius 1 scaled by 2.
-            Assert.Equal(3f, sphere.transform.position.y, 5);
+            // Road 2, plus the radius 1 scaled by 2: the sphere rests on the road.
+            Assert.Equal(4f, sphere.transform.position.y, 5);
             Assert.Equal(7f, bare.transform.position.y);
 
             Object.Destroy(road);

@@ -55,7 +55,8 @@ namespace ParkingGame.Levels
 
 		private void HandleTriggerExit(Collider obj)
 		{
-			if(obj.gameObject.layer != vehicleLayer)
+			// A vehicle that entered before a reset cleared the count is not counted out.
+			if(obj.gameObject.layer != vehicleLayer || colliderCount == 0)
 				return;
 
 			colliderCount--;
@@ -128,7 +129,7 @@ namespace ParkingGame.Levels
 
 
                 default:
-                    return "";
+                    return info;
             }
         }
 
