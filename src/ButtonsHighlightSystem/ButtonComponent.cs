@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Utils = ButtonsHighlightSystem.Utils;
 
 namespace ButtonsHighlightSystem
 {
