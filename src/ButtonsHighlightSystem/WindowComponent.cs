@@ -282,9 +282,8 @@ namespace ButtonsHighlightSystem
                             if (GetComponent<RectTransform>() != null)
                             {
                                 RectTransform rect = GetComponent<RectTransform>();
-                                Vector3 backup = rect.position;
                                 // Adds a single point, so the rect's size is not included.
-                                _windowBounds.Encapsulate(new Bounds(backup, Vector3.zero));
+                                _windowBounds.Encapsulate(new Bounds(rect.position, Vector3.zero));
                             }
                         }
                     }
