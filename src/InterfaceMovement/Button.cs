@@ -22,11 +22,11 @@ namespace InterfaceMovement
 		{
 			bool focus = transform.parent.GetComponent<ButtonManager>().focusedButton == this;
 
-			Color parentColor = cachedRenderer.material.color;
+			Color color = cachedRenderer.material.color;
 			// Alpha fades toward 1 when focused and 0.5 when not, at 3 units per second, so a full
 			// fade takes about 0.17 s.
-			parentColor.a = Mathf.MoveTowards(parentColor.a, focus ? 1f : 0.5f, Time.deltaTime * 3f);
-			cachedRenderer.material.color = parentColor;
+			color.a = Mathf.MoveTowards(color.a, focus ? 1f : 0.5f, Time.deltaTime * 3f);
+			cachedRenderer.material.color = color;
 		}
 	}
 }
