@@ -26,7 +26,7 @@ public class LoadNextLevelCommand : LoadLevelCommand
 
   protected override void HandlePressed(Button button)
   {
-    UnityEngine.Debug.Log((object) this.levelToLoad);
+    UnityEngine.Debug.Log(this.levelToLoad);
     if (this.nextGameMode != Settings.GameSettings.Instance.levelSettings.GameMode)
       Settings.GameSettings.Instance.levelSettings.GameMode = this.nextGameMode;
     // Written before the base call, which starts the load.

@@ -15,9 +15,9 @@ public class LoadSceneAfterInit : MonoBehaviour
 
   private IEnumerator Start()
   {
-    Debug.Log((object) "111");
+    Debug.Log("111");
     // Two frames pass so objects already in the scene run Awake and Start before initialization.
-    yield return (object) this.StartCoroutine(ParkingGame.Util.WaitForFrames(2));
+    yield return StartCoroutine(ParkingGame.Util.WaitForFrames(2));
     ApplicationInitialization.InitInstance();
   }
 }
