@@ -37,20 +37,20 @@ public class LevelSettingsModifierManager
     levelSettings.LevelName = settings.LevelName;
     if (settings.LevelParameters != null)
       levelSettings.LevelParameters =
-        new Dictionary<object, object>((IDictionary<object, object>) settings.LevelParameters);
+        new Dictionary<object, object>(settings.LevelParameters);
     levelSettings.TargetTime = settings.TargetTime;
     if (levelSettings.LevelParameters == null)
       levelSettings.LevelParameters = new Dictionary<object, object>();
     // DefaultTimeLimit keeps the difficulty scaling only, without the extra-time bonus. With
     // TargetTime 30 and Fun (1.25) it is ceil(37.5) = 38.
     levelSettings.LevelParameters[
-      (object) LevelSettingsParameters.DefaultTimeLimit.ToString()] = (object) Mathf.Abs(Mathf.Ceil(levelSettings.TargetTime * this.modeTimeMultiplier));
-    float num = 1f;
+      LevelSettingsParameters.DefaultTimeLimit.ToString()] = Mathf.Abs(Mathf.Ceil(levelSettings.TargetTime * this.modeTimeMultiplier));
+    float iapTimeMultiplier = 1f;
     if (StoreManager.Instance.ItemOrDependenciesPurchaseCheck(iapMoreTimeName))
-      num = GetIAPTimeMultiplier();
+      iapTimeMultiplier = GetIAPTimeMultiplier();
     // The scaled time is truncated to int before the bonus and rounded up after it. With 30 on Fun
     // and a 1.5 multiplier: (int)37.5 = 37, 37 * 1.5 = 55.5, stored as 56.
-    levelSettings.TargetTime = Mathf.Ceil((float) (int) (levelSettings.TargetTime * this.modeTimeMultiplier) * num);
+    levelSettings.TargetTime = Mathf.Ceil((int) (levelSettings.TargetTime * this.modeTimeMultiplier) * iapTimeMultiplier);
     return levelSettings;
   }
 
