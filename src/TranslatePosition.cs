@@ -60,8 +60,8 @@ public class TranslatePosition : MonoBehaviour
 				if (scaleWithDistance) {
 						// Scale is the inverse of distance, so at 5 units it is 0.2. At zero
 						// distance it becomes infinite.
-						float num = 1f / Vector3.Distance(worldCam.transform.position, worldTarget.position + targetOffset);
-						base.transform.localScale = Vector3.one * num;
+						float scale = 1f / Vector3.Distance(worldCam.transform.position, worldTarget.position + targetOffset);
+						base.transform.localScale = Vector3.one * scale;
 				}
 		}
 
@@ -106,25 +106,25 @@ public class TranslatePosition : MonoBehaviour
 					if (targetPosition.x == 0f && targetPosition.y == 0f) {
 						base.transform.localRotation = Quaternion.Euler(0f, 0f, -45f);
 					}
-					else if (targetPosition.x == (float)Screen.width && targetPosition.y == 0f) {
+					else if (targetPosition.x == Screen.width && targetPosition.y == 0f) {
 						base.transform.localRotation = Quaternion.Euler(0f, 0f, 45f);
 					}
-					else if (targetPosition.x == 0f && targetPosition.y == (float)Screen.height) {
+					else if (targetPosition.x == 0f && targetPosition.y == Screen.height) {
 						base.transform.localRotation = Quaternion.Euler(0f, 0f, -135f);
 					}
-					else if (targetPosition.x == (float)Screen.width && targetPosition.y == (float)Screen.height) {
+					else if (targetPosition.x == Screen.width && targetPosition.y == Screen.height) {
 						base.transform.localRotation = Quaternion.Euler(0f, 0f, 135f);
 					}
 					else if (targetPosition.x == 0f) {
 						base.transform.localRotation = Quaternion.Euler(0f, 0f, -90f);
 					}
-					else if (targetPosition.x == (float)Screen.width) {
+					else if (targetPosition.x == Screen.width) {
 						base.transform.localRotation = Quaternion.Euler(0f, 0f, 90f);
 					}
 					else if (targetPosition.y == 0f) {
 						base.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
 					}
-					else if (targetPosition.y == (float)Screen.height) {
+					else if (targetPosition.y == Screen.height) {
 						base.transform.localRotation = Quaternion.Euler(0f, 0f, 180f);
 					}
 					else if (base.transform.localRotation != Quaternion.identity) {
