@@ -61,18 +61,18 @@ public class RetryLevelWithModeMenuCommand : ButtonCommand
             || !IAP.StoreManager.Instance.ItemPurchuaseCheck(IAP.IAPItemID.iap_level_Fun)
             || !IAP.StoreManager.Instance.ItemPurchuaseCheck(IAP.IAPItemID.iap_level_Kids)))
         {
-            var numStr = PluginManagerUtil.GetRemoteParameter(RemoteParamName.MODE_POPUP_INTERVAL);
-            int num;
+            var intervalText = PluginManagerUtil.GetRemoteParameter(RemoteParamName.MODE_POPUP_INTERVAL);
+            int interval;
             // A missing or non-numeric interval leaves the count untouched and just restarts.
-            if (!string.IsNullOrEmpty(numStr)
-                && int.TryParse(numStr, out num))
+            if (!string.IsNullOrEmpty(intervalText)
+                && int.TryParse(intervalText, out interval))
             {
                 var cnt = RemotePrefsAgent.GetInt(PrefNamesInt.RetryCountSinceModePopup.ToString());
                 cnt++;
                 RemotePrefsAgent.SetInt(PrefNamesInt.RetryCountSinceModePopup.ToString(), cnt);
                 // An interval of zero or less still counts but never shows the chooser. With 3,
                 // the third retry opens it instead of restarting.
-                if (num > 0 && cnt >= num)
+                if (interval > 0 && cnt >= interval)
                 {
                     MenuManager.Instance.OpenMenu(menuName);
                     RemotePrefsAgent.SetInt(PrefNamesInt.RetryCountSinceModePopup.ToString(), 0);
