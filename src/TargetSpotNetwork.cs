@@ -75,22 +75,22 @@ public class TargetSpotNetwork : AdNetworkBase
 	/// </summary>
 	public override string GetRequestUrl(AdType adType)
 	{
-		string text = string.Empty;
+		string prerollUrl = string.Empty;
 		if (adType != AdType.Preroll)
 		{
-			string text2 = this.m_midrollUrl;
-			foreach (string text3 in this.m_completedAds)
+			string midrollUrl = this.m_midrollUrl;
+			foreach (string completedAd in this.m_completedAds)
 			{
-				text2 = text2 + "&fid[]=" + text3;
+				midrollUrl = midrollUrl + "&fid[]=" + completedAd;
 			}
-			return text2.Replace("<<<CACHEBUSTER>>>", VUtils.GetTimestamp().ToString());
+			return midrollUrl.Replace("<<<CACHEBUSTER>>>", VUtils.GetTimestamp().ToString());
 		}
-		text = this.m_prerollUrl;
-		foreach (string text4 in this.m_completedAds)
+		prerollUrl = this.m_prerollUrl;
+		foreach (string completedAd in this.m_completedAds)
 		{
-			text = text + "&fid[]=" + text4;
+			prerollUrl = prerollUrl + "&fid[]=" + completedAd;
 		}
-		return text.Replace("<<<CACHEBUSTER>>>", VUtils.GetTimestamp().ToString());
+		return prerollUrl.Replace("<<<CACHEBUSTER>>>", VUtils.GetTimestamp().ToString());
 	}
 
 	protected override sealed void BuildUrls()
