@@ -31,11 +31,7 @@ public class TargetSpotNetwork : AdNetworkBase
 		}
 		catch (NullReferenceException ex)
 		{
-			Debug.LogWarning(string.Concat(new object[]
-			{
-				"Couldn't get TargetSpot ad urls: ",
-				ex
-			}));
+			Debug.LogWarning("Couldn't get TargetSpot ad urls: " + ex);
 			VAnalytics.Instance.SendInfo("Error parsing TargetSpot ad url");
 		}
 		this.m_priority = data.priority;

@@ -29,11 +29,7 @@ public class TritonDigitalNetwork : AdNetworkBase
 		}
 		catch (NullReferenceException ex)
 		{
-			Debug.LogWarning(string.Concat(new object[]
-			{
-				"Couldn't get Triton Digital ad urls: ",
-				ex
-			}));
+			Debug.LogWarning("Couldn't get Triton Digital ad urls: " + ex);
 			VAnalytics.Instance.SendInfo("Error parsing Triton Digital ad url");
 		}
 		this.m_priority = data.priority;
