@@ -58,7 +58,7 @@ public class Trailer : MonoBehaviour
 						while (collidersInEndZone > 0) {
 								yield return new WaitForSeconds(1f);
 								// Under 100 degrees counts as correct, so 90 passes and 120 fails.
-								CorrectApproachAngle = ((Vector3.Angle(transform.forward, carParkingZoneTransform.forward) < 100.0) ? true : false);
+								CorrectApproachAngle = Vector3.Angle(transform.forward, carParkingZoneTransform.forward) < 100.0;
 						}
 		}
 
@@ -71,7 +71,7 @@ public class Trailer : MonoBehaviour
 								CheckIfInParkingZone();
 								// Set at once here so listeners of the entered event see the
 								// current angle, not the one from the previous zone.
-								CorrectApproachAngle = ((Vector3.Angle(base.transform.forward, collider.transform.forward) < 100.0) ? true : false);
+								CorrectApproachAngle = Vector3.Angle(base.transform.forward, collider.transform.forward) < 100.0;
 								OnEndGameTriggerEntered(collider.transform);
 						}
 				}
