@@ -360,8 +360,8 @@ public class GameObjectAnimation : MonoBehaviour {
 		// frame.
 		bool isOver = true;
 		for(int i=0; i<animations.Count; i++) {
-			bool movementIsOver = animations[i].MoveTo(targetTime);
-			isOver &= !movementIsOver;
+			bool isMoving = animations[i].MoveTo(targetTime);
+			isOver &= !isMoving;
 		}
 
 		return isOver;
