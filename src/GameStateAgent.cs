@@ -31,7 +31,7 @@ public class GameStateAgent {
     private void init() {
         // Subscribed to the start of a load, so the plugin learns the new scene's state before
         // loading completes.
-        UnitySceneManager.LoadSceneStarted += HandleLoadSceneFinished;
+        UnitySceneManager.LoadSceneStarted += HandleLoadSceneStarted;
         MenuManager.Instance.MenuOpened += HandleMenuOpened;
         MenuManager.Instance.MenuClosed += HandleMenuClosed;
     }
@@ -56,7 +56,7 @@ public class GameStateAgent {
         }
     }
 
-    private void HandleLoadSceneFinished(string scene) {
+    private void HandleLoadSceneStarted(string scene) {
         SetGameStateAccordingToScene(scene);
     }
 
