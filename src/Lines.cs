@@ -23,7 +23,6 @@ public class Lines {
     /// t outside 0..1 extends the line beyond p0 or p1.
     /// </summary>
     static public Vector3 StraightLine(Vector3 p0, Vector3 p1, float t) {
-        Vector3 vv = p0 + (p1 - p0) * t;
-        return vv;
+        return p0 + (p1 - p0) * t;
     }
 }
