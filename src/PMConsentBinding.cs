@@ -24,9 +24,7 @@ public class PMConsentBinding : MonoBehaviour
 	/// <Summary>
 	public static void ShowConsent(string consentUrl, float timeout)
 	{
-		string strOS = string.Empty;
-
-		strOS = "Android";
+		string strOS = "Android";
 		// Parameters are appended with '&', so consentUrl must already carry a query string; e.g.
 		// a 1080x1920 phone gives "&lang=English&device=phone&width=1080&height=1920&os=Android".
 		consentUrl = consentUrl + "&lang=" + Application.systemLanguage + "&device=" + (BRANODEX.Utils.PMNativeUtils.IsTablet() ? "tablet" : "phone") + "&width=" + Screen.width + "&height=" + Screen.height + "&os=" + strOS;
