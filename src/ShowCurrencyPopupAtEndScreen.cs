@@ -1,6 +1,6 @@
 /// <summary>
-/// The end screen's currency popup. Only the order in which the game presents its vehicles is
-/// written: the mission list selects the entry at the current vehicle's place in it.
+/// The end screen's currency popup. It holds the order in which the game presents its vehicles:
+/// the mission list selects the entry at the current vehicle's place in it.
 /// </summary>
 public class ShowCurrencyPopupAtEndScreen
 {
