@@ -1,4 +1,3 @@
-using System;
 using ParkingGame.Gameplay;
 
 public class LoadNextLevelCommand : LoadLevelCommand
@@ -9,8 +8,8 @@ public class LoadNextLevelCommand : LoadLevelCommand
   protected override void Awake()
   {
     base.Awake();
-    GameManager.Instance.GameFinished += new Action(this.HandleLevelFinished);
-    GameManager.Instance.LevelDataReloaded += new Action(this.HandleLevelFinished);
+    GameManager.Instance.GameFinished += HandleLevelFinished;
+    GameManager.Instance.LevelDataReloaded += HandleLevelFinished;
     // The scene is always the game scene; the level to play goes through GameSettings.LevelName.
     this.levelName = UnitySceneManager.GameSceneName;
   }
