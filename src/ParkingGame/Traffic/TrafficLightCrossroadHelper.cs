@@ -44,7 +44,7 @@ namespace ParkingGame.Traffic
 		{
 			// A car enters only while its path is green: straight or right in Normal, left only in
 			// Left. Every other state holds it.
-			bool flag = false;
+			bool canEnter = false;
 			if (this.trafficLights.activePath == this.pathNo)
 			{
 				switch (this.trafficLights.state)
@@ -52,33 +52,33 @@ namespace ParkingGame.Traffic
 				case TrafficLightCrossroad.State.Normal:
 					if (dir == TrafficCrossroad.DirectionOnCrossroad.forwards || dir == TrafficCrossroad.DirectionOnCrossroad.right)
 					{
-						flag = true;
+						canEnter = true;
 					}
 					else if (dir == TrafficCrossroad.DirectionOnCrossroad.left)
 					{
-						flag = false;
+						canEnter = false;
 					}
 					break;
 				case TrafficLightCrossroad.State.WaitForEmpty:
 				case TrafficLightCrossroad.State.WaitForLeft:
 				case TrafficLightCrossroad.State.Orange:
-					flag = false;
+					canEnter = false;
 					break;
 				case TrafficLightCrossroad.State.Left:
 					if (dir == TrafficCrossroad.DirectionOnCrossroad.left)
 					{
-						flag = true;
+						canEnter = true;
 					}
 					else if (dir == TrafficCrossroad.DirectionOnCrossroad.forwards || dir == TrafficCrossroad.DirectionOnCrossroad.right)
 					{
-						flag = false;
+						canEnter = false;
 					}
 					break;
 				}
 			}
 			else
 			{
-				flag = false;
+				canEnter = false;
 			}
 			if (this.trafficLights.DEBUG)
 			{
@@ -93,13 +93,13 @@ namespace ParkingGame.Traffic
 					", dir = ",
 					dir,
 					", return= = ",
-					flag
+					canEnter
 				}));
 			}
 			// Every call is recorded, refused or not, so SwitchState can later release held cars.
 			// Calling again for the same car adds a second entry.
-			this.trafficLights.carOnCrossroadInfo.Add(new TrafficLightCrossroad.TrafficLightCarInfo(car, this.pathNo, dir, flag));
-			return flag;
+			this.trafficLights.carOnCrossroadInfo.Add(new TrafficLightCrossroad.TrafficLightCarInfo(car, this.pathNo, dir, canEnter));
+			return canEnter;
 		}
 	}
 }
