@@ -8,9 +8,9 @@ namespace ParkingGame.Achievements {
             
             // Builds a fixed achievement and reports it at 100 percent, without any statistics
             // check.
-            Achievement a = new Achievement(AchievementName.Achievement01, 20000, null);
-            Debug.Log("======ACH "+ a.name +" for (achievement plist ID: "+a.GetAchievementID()+")");
-            AchievementManager.ReportAchievement(a.GetAchievementID(), 100);
+            Achievement achievement = new Achievement(AchievementName.Achievement01, 20000, null);
+            Debug.Log("======ACH "+ achievement.name +" for (achievement plist ID: "+achievement.GetAchievementID()+")");
+            AchievementManager.ReportAchievement(achievement.GetAchievementID(), 100);
         }
     }
 }
