@@ -226,8 +226,8 @@ namespace ParkingGame.Achievements {
 			if(!achievement.wasAchieved) { // check only if not yet achieved
 				// Expects an array of at least two elements, {min, max}, both inclusive.
 				T[] param = (T[])achievement.completionConditionParameter;
-				T min = (T)param[0];
-				T max = (T)param[1];
+				T min = param[0];
+				T max = param[1];
 
 				if(val.CompareTo(min) >= 0 && val.CompareTo(max) <= 0) {
 					achievement.wasAchieved = true;
