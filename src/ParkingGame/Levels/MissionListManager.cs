@@ -99,7 +99,7 @@ namespace ParkingGame.Levels
                 {
                     if (images[i] != null)
                     {
-                        BoundsObject j = images[i].GetComponent<BoundsObject>();
+                        BoundsObject imageBounds = images[i].GetComponent<BoundsObject>();
                         images[i].transform.parent = elements[i].transform;
 
                         // Puts the image left of the list box. With box center 0, width 10 and
@@ -107,7 +107,7 @@ namespace ParkingGame.Levels
                         Vector3 newPosition = elements[i].transform.position;
                         newPosition.x -= list.BoxCol.center.x;
                         newPosition.x -= list.BoxCol.size.x / 2f;
-                        newPosition.x -= j.Bounds.extents.x;
+                        newPosition.x -= imageBounds.Bounds.extents.x;
                         images[i].transform.position = newPosition;
                     }
                 }
