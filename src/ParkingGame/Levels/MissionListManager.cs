@@ -35,7 +35,7 @@ namespace ParkingGame.Levels
 
             GameMode gameMode = Settings.GameSettings.Instance.levelSettings.GameMode;            
             object description;
-            if (GameConfiguration.GameConfigDataManager.Instance.Config.TryGetCustomParameter(gameMode, name, "description", out description))
+            if (GameConfiguration.GameConfigDataManager.Instance.Config.TryGetCustomParameter(gameMode, name, GameConfiguration.MissionConfigurationParameters.Description, out description))
             {
                 // The config value must be a string, or this cast throws.
                 button.Description = (string) description;
@@ -46,7 +46,7 @@ namespace ParkingGame.Levels
             }
 
             object reward;
-            if (GameConfiguration.GameConfigDataManager.Instance.Config.TryGetCustomParameter(gameMode, name, "reward", out reward))
+            if (GameConfiguration.GameConfigDataManager.Instance.Config.TryGetCustomParameter(gameMode, name, GameConfiguration.MissionConfigurationParameters.Reward, out reward))
             {
                 // Each star cuts the reward by 25%. With a reward of 100, one star gives 75, two
                 // give 50, and three or more give 0.
@@ -67,7 +67,7 @@ namespace ParkingGame.Levels
             }
 
             object distance;
-            if (GameConfiguration.GameConfigDataManager.Instance.Config.TryGetCustomParameter(gameMode, name, "distance", out distance))
+            if (GameConfiguration.GameConfigDataManager.Instance.Config.TryGetCustomParameter(gameMode, name, GameConfiguration.MissionConfigurationParameters.Distance, out distance))
             {
                 // Unboxing needs a boxed float. A boxed double or int here throws.
                 button.Distance = (float) distance;
