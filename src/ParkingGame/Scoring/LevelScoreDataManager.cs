@@ -180,12 +180,12 @@ namespace ParkingGame.Scoring {
 
                     List<Dictionary<VehicleType, LevelScoreData>> scoreList = scoresData.ModeScores;
                     if (scoreList != null) {
-                        foreach (Dictionary<VehicleType, LevelScoreData> dr in scoreList) {
+                        foreach (Dictionary<VehicleType, LevelScoreData> levelScores in scoreList) {
                             foreach (VehicleType vehicleType in Enum.GetValues(typeof(VehicleType))) {
                                 LevelScoreData data;
-                                if (!dr.TryGetValue(vehicleType, out data)) {
+                                if (!levelScores.TryGetValue(vehicleType, out data)) {
                                     data = new LevelScoreData();
-                                    dr[vehicleType] = data;
+                                    levelScores[vehicleType] = data;
                                 }
 
                                 if(data.LevelState == LevelState.Locked) {
