@@ -376,7 +376,7 @@ namespace ParkingGame.Traffic
             deltaAngle = new float[ANALIZED_POINTS_COUNT];
 
             maxDistance = new float[] { float.MaxValue, float.MaxValue };
-            currentDistance = new float[2];
+            currentDistance = new float[ANALIZED_POINTS_COUNT];
             for (int i = 0; i < ANALIZED_POINTS_COUNT; i++)
             {
                 maxDistance[i] = float.MaxValue;
@@ -905,8 +905,7 @@ namespace ParkingGame.Traffic
             rayDirection = Vector3.Lerp(trans_forward, rayDirection.normalized, rayAngleFactor);
 
             // No layer mask is used, so the nearest collider of any layer stops the ray.
-            bool isHit = Physics.Raycast(rayPositions[rayPositionIndex], rayDirection, out raycastHit, rayLength);
-            if (isHit)
+            if (Physics.Raycast(rayPositions[rayPositionIndex], rayDirection, out raycastHit, rayLength))
             { // если есть пересечения с машиной
                 int hitLayer = raycastHit.collider.gameObject.layer;
                 if (hitLayer == trafficLayerId)
