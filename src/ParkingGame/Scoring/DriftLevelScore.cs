@@ -77,9 +77,7 @@ namespace ParkingGame.Scoring {
         }
 
         public int CalculateTimeScore() {
-            float rate = PointsManager.Instance.GetTotalPoints();
-
-            return Mathf.RoundToInt(rate);
+            return Mathf.RoundToInt(PointsManager.Instance.GetTotalPoints());
         }
     }
 }
