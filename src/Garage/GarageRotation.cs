@@ -98,8 +98,8 @@ namespace Garage
         {
             // A drag of one tenth of screen width maps to maxAngle; e.g. on a 1000 px screen a 50
             // px move gives 5 degrees, clamped to 0.15..10.
-            float dot = Mathf.Abs(delta) / (Screen.width / 10f);
-            float angle = dot * maxAngle;
+            float screenTenths = Mathf.Abs(delta) / (Screen.width / 10f);
+            float angle = screenTenths * maxAngle;
 
             return Mathf.Clamp(angle, defaultAngle, maxAngle);
         }
@@ -118,13 +118,13 @@ namespace Garage
             // position.
             if (lastTouchPos > 0)
             {
-                float dot = touch.position.x - lastTouchPos;
-                float angle = CalculateAngle(dot);
+                float deltaX = touch.position.x - lastTouchPos;
+                float angle = CalculateAngle(deltaX);
 
                 // Moves under 0.1 px count as stationary and decay the speed towards zero.
-                if (dot > 0.1f)
+                if (deltaX > 0.1f)
                     platformRotationAngle = Mathf.Lerp(platformRotationAngle, angle, 0.2f);
-                else if (dot < -0.1f)
+                else if (deltaX < -0.1f)
                     platformRotationAngle = Mathf.Lerp(platformRotationAngle, -angle, 0.2f);
                 else
                     platformRotationAngle = Mathf.Lerp(platformRotationAngle, 0f, 0.2f);
