@@ -141,8 +141,8 @@ namespace ParkingGame.Cameras {
 		}
 		
 		void OnTriggerExit(Collider other) {
-			bool camTrigger = other.gameObject.layer == LayerMask.NameToLayer("Camera");
-			bool carTrigger = other.gameObject.layer == LayerMask.NameToLayer("Vehicle");
+			bool camTrigger = other.gameObject.layer == cameraLayer;
+			bool carTrigger = other.gameObject.layer == vehicleLayer;
 			
 			if(carTrigger) {
 				carCounter--;
