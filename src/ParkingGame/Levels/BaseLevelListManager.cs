@@ -61,7 +61,7 @@ namespace ParkingGame.Levels
 
             for (int i = 0; i < levels.Length; i++)
             {
-                T button = ((GameObject)Instantiate(elementPrefab)).GetComponent<T>();
+                T button = Instantiate(elementPrefab).GetComponent<T>();
                 GameObject element = CreateElement(levels[i], button, scores[i]);
                 list.AddElement(element);
                 elements.Add(element);
