@@ -339,19 +339,7 @@ namespace ParkingGame.Traffic
 			{
 				if (this.DEBUG)
 				{
-					Debug.Log(string.Concat(new object[]
-					{
-						"i = ",
-						i,
-						", activePath = ",
-						this.activePath,
-						", pathNo = ",
-						this.carOnCrossroadInfo[i].pathNo,
-						", dir = ",
-						this.carOnCrossroadInfo[i].dir,
-						", entered = ",
-						this.carOnCrossroadInfo[i].entered
-					}));
+					Debug.Log("i = " + i + ", activePath = " + this.activePath + ", pathNo = " + this.carOnCrossroadInfo[i].pathNo + ", dir = " + this.carOnCrossroadInfo[i].dir + ", entered = " + this.carOnCrossroadInfo[i].entered);
 				}
 				// Only held cars on the green path count. Left-turners that already entered are
 				// ignored.
@@ -359,19 +347,7 @@ namespace ParkingGame.Traffic
 				{
 					if (this.DEBUG)
 					{
-						Debug.LogWarning(string.Concat(new object[]
-						{
-							"LEFT: i = ",
-							i,
-							", activePath = ",
-							this.activePath,
-							", pathNo = ",
-							this.carOnCrossroadInfo[i].pathNo,
-							", dir = ",
-							this.carOnCrossroadInfo[i].dir,
-							", entered = ",
-							this.carOnCrossroadInfo[i].entered
-						}));
+						Debug.LogWarning("LEFT: i = " + i + ", activePath = " + this.activePath + ", pathNo = " + this.carOnCrossroadInfo[i].pathNo + ", dir = " + this.carOnCrossroadInfo[i].dir + ", entered = " + this.carOnCrossroadInfo[i].entered);
 					}
 					return true;
 				}
@@ -488,15 +464,7 @@ namespace ParkingGame.Traffic
 		{
 			if (this.DEBUG)
 			{
-				Debug.Log(string.Concat(new object[]
-				{
-					"SwitchState: state = ",
-					this.state,
-					", newState = ",
-					newState,
-					"activePath = ",
-					this.activePath
-				}));
+				Debug.Log("SwitchState: state = " + this.state + ", newState = " + newState + "activePath = " + this.activePath);
 			}
 			// Lamps are updated before held cars are released, so the colour change and the
 			// release happen in the same call.

@@ -82,19 +82,7 @@ namespace ParkingGame.Traffic
 			}
 			if (this.trafficLights.DEBUG)
 			{
-				Debug.Log(string.Concat(new object[]
-				{
-					"trafficLights = ",
-					this.trafficLights.name,
-					", car = ",
-					car.name,
-					", pathNo = ",
-					this.pathNo,
-					", dir = ",
-					dir,
-					", return= = ",
-					canEnter
-				}));
+				Debug.Log("trafficLights = " + this.trafficLights.name + ", car = " + car.name + ", pathNo = " + this.pathNo + ", dir = " + dir + ", return= = " + canEnter);
 			}
 			// Every call is recorded, refused or not, so SwitchState can later release held cars.
 			// Calling again for the same car adds a second entry.
