@@ -148,7 +148,7 @@ public class EndScreen : MonoBehaviour
 		}
 
 		UnityCallSDK.Instance.shangxiaqihuan = false;
-		UnityCallSDK.U3dCallSDK("112");
+		UnityCallSDK.U3dCallSDK(ADsID.CloseBanner);
 	}
 	
 	void HandleLevelLoaded ()

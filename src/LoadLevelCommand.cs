@@ -9,9 +9,9 @@ public class LoadLevelCommand : ButtonCommand
     base.HandlePressed(button);
     MenuManager.Instance.OpenMenu("Loading", false);
     LevelLoader.LoadLevel(levelName);
-    // Cleared before the "112" notice; LoadNextLevelCommand sets it true after this runs.
+    // Cleared before the close-banner call; LoadNextLevelCommand sets it true after this runs.
     Singleton<UnityCallSDK>.Instance.shangxiaqihuan = false;
-    UnityCallSDK.U3dCallSDK("112");
+    UnityCallSDK.U3dCallSDK(ADsID.CloseBanner);
   }
 
 }

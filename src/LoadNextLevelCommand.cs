@@ -31,9 +31,9 @@ public class LoadNextLevelCommand : LoadLevelCommand
     // Written before the base call, which starts the load.
     Settings.GameSettings.Instance.levelSettings.LevelName = this.levelToLoad;
     base.HandlePressed(button);
-    // Overrides the false set by the base call, so "112" is sent twice, the last time with the
+    // Overrides the false set by the base call, so CloseBanner is sent twice, the last time with the
     // flag true.
     Singleton<UnityCallSDK>.Instance.shangxiaqihuan = true;
-    UnityCallSDK.U3dCallSDK("112");
+    UnityCallSDK.U3dCallSDK(ADsID.CloseBanner);
   }
 }

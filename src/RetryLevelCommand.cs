@@ -15,6 +15,6 @@ public class RetryLevelCommand : ButtonCommand
 
         ParkingGame.Gameplay.GameManager.Instance.RestartLevel();
         UnityCallSDK.Instance.shangxiaqihuan = true;
-        UnityCallSDK.U3dCallSDK("112");
+        UnityCallSDK.U3dCallSDK(ADsID.CloseBanner);
     }
 }

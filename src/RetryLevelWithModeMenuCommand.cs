@@ -92,6 +92,6 @@ public class RetryLevelWithModeMenuCommand : ButtonCommand
 
         ParkingGame.Gameplay.GameManager.Instance.RestartLevel();
         UnityCallSDK.Instance.shangxiaqihuan = true;
-        UnityCallSDK.U3dCallSDK("112");  
+        UnityCallSDK.U3dCallSDK(ADsID.CloseBanner);  
     }
 }

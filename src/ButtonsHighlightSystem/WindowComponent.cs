@@ -72,7 +72,7 @@ namespace ButtonsHighlightSystem
                 Debug.LogWarning("[WARNING] : Current button not assigned. Useing Default Button!");
 
                 UnityCallSDK.U3dCallSDKGameProgress("Scene_Stage_ZJMCS", null, null, null, null);
-                UnityCallSDK.U3dCallSDK("101", new object[0]);
+                UnityCallSDK.U3dCallSDK(ADsID.GetSth);
             }
         }
 

@@ -42,7 +42,7 @@ namespace ParkingGame.Levels
 			if (levelName.Equals("game"))
 			{              
 				UnityCallSDK.Instance.shangxiaqihuan = true;
-				UnityCallSDK.U3dCallSDK("112");       
+				UnityCallSDK.U3dCallSDK(ADsID.CloseBanner);       
 				if (UnityEngine.PlayerPrefs.GetInt("djs") == 1)
 				{
 					UnityCallSDK.U3dCallSDK("113");
